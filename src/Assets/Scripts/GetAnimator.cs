@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GetAnimator : MonoBehaviour {    
+    public Animator animator;
+    public Transform rootGameObject;
+}
