@@ -139,6 +139,11 @@ public class GameLogic : MonoBehaviour
         ChangeCameraPosition();
         ChangeShadow();
 
+        if (weaponsFromCrowd)
+        {
+            StartCoroutine(WeaponLogic(5f));
+        }
+
         if (gameControl.gameMode != "tutorial")
         {
             gameMinutes = optionLogic.optGameLength;

@@ -243,11 +243,13 @@ public class PlayerVariables : MonoBehaviour {
     {
         if (playerIsLive == true)
         {
+            _playerPausedInPlace = false;
         }
     }
 
     public void StopPausePlayer()
     {
+        _playerPaused = false;
     }
 
     public void PlaySound(int audioId)

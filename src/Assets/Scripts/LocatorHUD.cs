@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//locator shown on the controlled player
+public class LocatorHUD : MonoBehaviour {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RootGameObject : MonoBehaviour {
+    public Transform rootGameObject;
+}

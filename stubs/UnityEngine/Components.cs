@@ -1,0 +1,274 @@
+// Stand-in for the Unity engine's built-in components: renderers and materials, colliders,
+// Rigidbody, CharacterController, Physics casts, Animator, audio, lights, particles, cameras and
+// the old GUI. No rendering, no physics simulation, no animation playback: each keeps what is set
+// on it; Physics casts test rays against the colliders' bounds.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Texture : Object { }
+    public class Sprite : Object { }
+    public class AudioClip : Object { }
+
+    public class Material : Object
+    {
+        public Texture mainTexture;
+        public Material() { }
+        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        Material[] sharedMaterials = { new Material() };
+        bool instanced;
+        public Bounds bounds { get { return new Bounds(transform.position, Abs(transform.lossyScale)); } }
+        internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+        // each renderer gets its own copies of its materials, as in Unity
+        public Material[] materials
+        {
+            get
+            {
+                if (!instanced) { sharedMaterials = sharedMaterials.Select(m => new Material(m)).ToArray(); instanced = true; }
+                return (Material[])sharedMaterials.Clone();
+            }
+            set { sharedMaterials = (Material[])value.Clone(); }
+        }
+        public Material material { get { return materials[0]; } set { sharedMaterials[0] = value; } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer { public Sprite sprite; }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public Vector3 center;
+        protected virtual Vector3 Size { get { return Vector3.one; } }
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.TransformPoint(center), Renderer.Abs(Vector3.Scale(transform.lossyScale, Size))); }
+        }
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        protected override Vector3 Size { get { return size; } }
+    }
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+        protected override Vector3 Size { get { return Vector3.one * radius * 2; } }
+    }
+    public class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f, height = 2;
+        protected override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
+    }
+
+    [Flags]
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+    public class CharacterController : Collider
+    {
+        public float radius = 0.5f, height = 2;
+        public Vector3 velocity { get; private set; }
+        protected override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
+        public CollisionFlags Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
+            return CollisionFlags.None;
+        }
+    }
+
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool isKinematic, useGravity = true;
+        public float mass = 1;
+        // forces added since the host last applied them
+        public Vector3 force, torque;
+        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+        public void AddForce(Vector3 f, ForceMode mode)
+        {
+            if (mode == ForceMode.VelocityChange) velocity += f; else force += f;
+        }
+        public void AddTorque(Vector3 t, ForceMode mode) { if (mode == ForceMode.VelocityChange) angularVelocity += t; else torque += t; }
+        public void AddRelativeTorque(float x, float y, float z) { torque += transform.TransformDirection(x, y, z); }
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Collision(Collider collider) { this.collider = collider; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public float distance;
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
+        {
+            return Cast(new Ray(origin, direction), 0, out hit, maxDistance, DefaultRaycastLayers);
+        }
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance)
+        {
+            return Cast(new Ray(origin, direction), radius, out hit, maxDistance, DefaultRaycastLayers);
+        }
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            return Cast(new Ray(origin, direction), radius, out hit, maxDistance, layerMask);
+        }
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            return Cast(ray, radius, out hit, maxDistance, layerMask);
+        }
+
+        // nearest enabled collider on the mask's layers whose bounds (grown by the radius) the ray
+        // enters; as in Unity, colliders that the cast starts inside are not hit
+        static bool Cast(Ray ray, float radius, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            hit = new RaycastHit();
+            float best = float.MaxValue;
+            foreach (Collider c in Engine.LiveComponents<Collider>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                b.size += Vector3.one * radius * 2;
+                if (Inside(b, ray.origin)) continue;
+                float d = b.IntersectRay(ray);
+                if (d >= 0 && d <= maxDistance && d < best)
+                {
+                    best = d;
+                    hit = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                }
+            }
+            return hit.collider != null;
+        }
+        static bool Inside(Bounds b, Vector3 p)
+        {
+            return p.x > b.min.x && p.x < b.max.x && p.y > b.min.y && p.y < b.max.y && p.z > b.min.z && p.z < b.max.z;
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public bool IsName(string name) { return state == name; }
+        public int fullPathHash { get { return Animator.StringToHash(state ?? string.Empty); } }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<int, string> layerStates = new Dictionary<int, string>();
+        string allLayers;
+
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                int hash = (int)2166136261;
+                foreach (char ch in name) hash = (hash ^ ch) * 16777619;
+                return hash;
+            }
+        }
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
+        // a trigger makes its state current on every layer
+        public void SetTrigger(string name) { allLayers = name; layerStates.Clear(); }
+        public void Play(string stateName, int layer) { layerStates[layer] = stateName; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            return new AnimatorStateInfo { state = layerStates.TryGetValue(layer, out string s) ? s : allLayers };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Play(ulong delay) { isPlaying = true; }
+        public void PlayDelayed(float delay) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public static class AudioListener
+    {
+        public static bool pause;
+    }
+
+    public class Light : Behaviour
+    {
+        public float intensity = 1;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60;
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = Engine.FindActive(o => o.tag == "MainCamera" && o.GetComponent<Camera>() != null && o.GetComponent<Camera>().enabled);
+                return go == null ? null : go.GetComponent<Camera>();
+            }
+        }
+        // perspective ray through a screen point (pixels, origin bottom left)
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2), aspect = (float)Screen.width / Screen.height;
+            float x = (2 * position.x / Screen.width - 1) * tan * aspect, y = (2 * position.y / Screen.height - 1) * tan;
+            return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1));
+        }
+    }
+
+    public class GUIText : Behaviour
+    {
+        public string text;
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class GUIStyleState
+    {
+        public Color textColor;
+    }
+
+    public class GUIStyle
+    {
+        public TextAnchor alignment;
+        public int fontSize;
+        public GUIStyleState normal = new GUIStyleState();
+    }
+
+    public static class GUI
+    {
+        // the text of the last label drawn
+        public static string lastLabel;
+        public static void Label(Rect position, string text, GUIStyle style) { lastLabel = text; }
+    }
+}
