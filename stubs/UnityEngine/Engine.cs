@@ -63,7 +63,8 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame(float dt)
+        // physics, when given, runs as Unity's does: after the Starts, before the Updates
+        public static void Frame(float dt, Action physics = null)
         {
             frameCount++;
             Time.Advance(dt);
@@ -72,6 +73,7 @@ namespace UnityEngine
             {
                 if (Runs(b) && !b.started) { b.started = true; Call(b, "Start", null); }
             }
+            if (physics != null) physics();
             foreach (MonoBehaviour b in behaviours) if (Runs(b) && b.started) Call(b, "Update", null);
             foreach (MonoBehaviour b in behaviours) if (Runs(b) && b.started) Call(b, "OnGUI", null);
             foreach (Coroutine c in coroutines.ToArray())
@@ -204,7 +206,7 @@ namespace UnityEngine
 
         internal static void LogException(MonoBehaviour b, string where, Exception e)
         {
-            string text = e.GetType().Name + ": " + e.Message + " (" + b.GetType().Name + "." + where + " on " + b.gameObject.name + ")\n" + e.StackTrace;
+            string text = e.GetType().Name + ": " + e.Message + " (" + b.GetType().Name + "." + where + " on " + b.gameObject.name + ")\n" + e.StackTrace.Split('\n')[0];
             Exceptions.Add(text);
             Console.WriteLine(text);
         }

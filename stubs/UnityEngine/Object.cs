@@ -33,6 +33,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Engine.LiveComponents<T>().ToArray(); }
 
         // only root GameObjects can be kept, as in Unity
         public static void DontDestroyOnLoad(Object target)

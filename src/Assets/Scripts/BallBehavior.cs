@@ -55,7 +55,12 @@ public class BallBehavior : MonoBehaviour {
     //back to the centre, held still until the kick off check frees it
     public void OnGoal()
     {
-        DropTheBall();
+        if (myOwner)
+        {
+            myOwner.GetComponent<Collisions>().objectHeld = null;
+        }
+        myOwner = null;
+        transform.parent = null;
         transform.position = startingPosition;
         thisRigidbody.velocity = Vector3.zero;
         thisRigidbody.isKinematic = true;

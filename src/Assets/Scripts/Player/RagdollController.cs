@@ -27,10 +27,11 @@ public class RagdollController : MonoBehaviour {
         }
     }
 
-    //the player has been killed: down for good
+    //the player has been killed: down for good, and out of the game
     public void EnableRagdoll()
     {
         StopAllCoroutines();
+        GetComponent<PlayerVariables>().enabled = false;
         playerIsDown = true;
         enableRagdoll = true;
         playerOpenToGroundAttack = false;
