@@ -39,7 +39,7 @@ namespace UnityEngine
         // clears everything: scenes, objects, resources, time and input
         public static void Reset()
         {
-            foreach (GameObject go in live.ToArray()) DestroyNow(go, false);
+            foreach (GameObject go in live.ToArray()) DestroyNow(go, true);
             live.Clear(); pendingAwake.Clear(); scenes.Clear(); resources.Clear(); coroutines.Clear(); Exceptions.Clear();
             Time.Reset(); Input.EndFrame(); Input.ReleaseAll(); AudioListener.pause = false;
             sceneName = null;

@@ -119,7 +119,7 @@ public class GameControl : MonoBehaviour
 			teamNames = data.teamNames;
 			playerNames = data.playerNames;
 		}
-		else
+		if (!editorLogic && (!File.Exists(Application.persistentDataPath + "/teamData.dat") || teamNames == null || teamNames.Length == 0))
 		{
 			teamNames = new string[]{"Warriors", "Beasts", "Vikings", "Bears", "Ravens", "Giants", "Steelers", "Jaguars", "Patriots", "Juggernauts"};
 			playerNames = new string[]{"Boone", "Bridge", "Grayson", "Marshall", "Hokkanen","Smith", "Jones", "Edwards", "Brady", "Rogers", "Peterson", "Simpson", "Rice", "Ferguson", "Dillon", "Lawhorn","Lewis", "Small", "Williams", "Turner", "Berg", "Spinks", "Vakey", "Green", "Taylor", "White", "Mitchell","Jones", "Harris", "Wall", "Rowley", "Dawson", "Kane", "Fallas", "Moss", "Harley", "Baker", "Hickson", "Ripers","Roberts", "Jonhson", "Hunter", "Austin", "Andre", "Hart", "Carey", "Stark", "Hicks", "Davidson", "Hall"};
