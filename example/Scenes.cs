@@ -183,6 +183,13 @@ public static class Scenes
         teamA.hasTheBall = true;
         teamA.targetGoal = Goal("GoalB", "TeamB", 61).transform;
         teamB.targetGoal = Goal("GoalA", "TeamA", -2).transform;
+        GameObject stands = Child(null, "Stands");
+        foreach (Vector3[] box in new[] { new[] { new Vector3(12, 10, -14), new Vector3(60, 20, 20) }, new[] { new Vector3(12, 10, 84), new Vector3(60, 20, 20) },
+            new[] { new Vector3(-26, 10, 35), new Vector3(40, 20, 140) }, new[] { new Vector3(54, 10, 35), new Vector3(40, 20, 140) } })
+        {
+            BoxCollider stand = At(Child(stands, "Stand"), box[0].x, box[0].y, box[0].z).AddComponent<BoxCollider>();
+            stand.size = box[1];
+        }
         Keeper("KeeperA", 1);
         Keeper("KeeperB", 58);
 
@@ -352,6 +359,13 @@ public static class Scenes
         }
     }
 
+    // the Rigidbody a collider moves with (its own object's or a parent's), else the collider itself
+    static Object Body(Collider c)
+    {
+        for (Transform t = c.transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>()) return t.GetComponent<Rigidbody>();
+        return c.transform.root;
+    }
+
     // what Unity's physics reports: trigger enter, stay and exit, and collisions between solid colliders
     static void Contacts()
     {
@@ -363,7 +377,7 @@ public static class Scenes
             for (int j = i + 1; j < colliders.Length; j++)
             {
                 Collider a = colliders[i], b = colliders[j];
-                if (a.transform.root == b.transform.root || !bounds[i].Intersects(bounds[j])) continue;
+                if (Body(a) == Body(b) || !bounds[i].Intersects(bounds[j])) continue;
                 now.Add((a, b));
                 bool entered = !touching.Contains((a, b));
                 if (a.isTrigger || b.isTrigger)
