@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// the engine stand-in keeps its state in statics: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// each test starts the game as the example does, with a data folder of its own
+public abstract class GameTest : IDisposable
+{
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "bloodsport-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(data);
+        Environment.SetEnvironmentVariable("BLOODSPORT_DATA", data);
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Directory.Delete(data, true);
+    }
+
+    protected string DataFile(string name) { return Path.Combine(data, name); }
+    protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+    protected static string Text(string label) { return Find<UILabel>(label).text; }
+    protected static bool Shown(string name) { return GameObject.Find(name) != null; }
+    protected static GameControl Control { get { return GameControl.control; } }
+    protected static PlayBtn Menu { get { return Find<PlayBtn>("MenuLogic"); } }
+    protected static BallBehavior Ball { get { return GameObject.FindWithTag("SoccerBall").GetComponent<BallBehavior>(); } }
+
+    // the main menu after the splash screen
+    protected static PlayBtn StartGame()
+    {
+        Engine.LoadScene("Main Menu");
+        Scenes.Play(5.1f);
+        return Menu;
+    }
+
+    protected static GameLogic StartMatch()
+    {
+        PlayBtn menu = StartGame();
+        menu.LoadTeamSelection();
+        menu.StartQuickMatch();
+        Scenes.Frame();
+        return Camera.main.GetComponent<GameLogic>();
+    }
+
+    protected static void KickOff(GameLogic game)
+    {
+        for (int i = 0; i < 1800 && !game.isGameInPlay; i++) Scenes.Frame();
+        Assert.True(game.isGameInPlay);
+    }
+
+    // the CPU's decisions stop and its players stand still
+    protected static void SwitchOffCpu(GameLogic game)
+    {
+        game.teamB.StopAllCoroutines();
+        foreach (PCThirdPersonController ai in game.teamB.playerPCThirdPersonController) ai.enabled = false;
+    }
+
+    protected static void LooseBall()
+    {
+        if (Ball.myOwner) Ball.myOwner.GetComponent<Collisions>().DropBall();
+    }
+
+    // the only way to the full version: the billing stand-in reports a purchase made in the store
+    protected static void BuyFullVersion()
+    {
+        Menu.LoadStore();
+        GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = "full_version" });
+    }
+
+    protected static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter captured = new StringWriter();
+        Console.SetOut(captured);
+        try { action(); } finally { Console.SetOut(console); }
+        return captured.ToString();
+    }
+
+    protected static Transform Bone(PlayerVariables player, string path)
+    {
+        return player.transform.Find("MaleArm/COG/Back/" + path);
+    }
+}
