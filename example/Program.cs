@@ -19,6 +19,20 @@ public static class Program
 
     static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
+    // as a player would: when his team must take the ball to kick off, walk the controlled player onto it
+    public static void TakeKickOff(GameLogic game)
+    {
+        TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
+        touch.joystickInput = Vector2.zero;
+        if (game.gamePaused) return;
+        BallBehavior ball = GameObject.FindWithTag("SoccerBall").GetComponent<BallBehavior>();
+        SoccerTeam team = game.teamA;
+        if (!game.teamB.prepareForKickOff || team.prepareForKickOff || ball.myOwner || team.controllingPlayer == null) return;
+        Vector3 way = Quaternion.Inverse(Camera.main.transform.rotation) * (ball.transform.position - team.players[(int)team.controllingPlayer].position);
+        Vector3 stick = new Vector3(way.x, way.z, 0).normalized;
+        touch.joystickInput = new Vector2(stick.x, stick.y);
+    }
+
     public static int Main()
     {
         Scenes.Register();
@@ -44,7 +58,11 @@ public static class Program
         float played = 0;
         while (!game.continueBtn.activeSelf && played < 600)
         {
-            Scenes.Play(30);
+            for (int frame = 0; frame < 30 * 30; frame++)
+            {
+                TakeKickOff(game);
+                Scenes.Frame();
+            }
             played += 30;
             Show("match, " + played + " s", "Timer", "Score");
         }

@@ -66,7 +66,11 @@ public class MatchTests : GameTest
 
         string output = Output(() =>
         {
-            for (int i = 0; i < 30 * 240 && !game.continueBtn.activeSelf; i++) Scenes.Frame();
+            for (int i = 0; i < 30 * 240 && !game.continueBtn.activeSelf; i++)
+            {
+                Program.TakeKickOff(game);
+                Scenes.Frame();
+            }
         });
         Assert.True(game.continueBtn.activeSelf);
         Assert.Equal("0:00", game.timerLabel.text);

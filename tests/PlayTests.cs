@@ -1,0 +1,326 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+    static Collider Fist(PlayerVariables player)
+    {
+        return Bone(player, "Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right/Fist").GetComponent<Collider>();
+    }
+
+    [Fact]
+    public void CpuTeamAttacksWithTheBallSupportsAndShootsAndItsKeeperWatchesTheBall()
+    {
+        GameLogic game = StartMatch();
+        KickOff(game);
+        LooseBall();
+        SoccerTeam cpu = game.teamB;
+        PlayerVariables carrier = cpu.playerVariables[3];
+        carrier.collisions.PickUpBall();
+        Assert.True(cpu.hasTheBall);
+        Scenes.Play(0.5f);
+        Assert.True(cpu.isAttacking);
+        for (int i = 0; i < 300 && cpu.playerPCThirdPersonController[3].targetPoint != cpu.targetGoal; i++) Scenes.Frame();
+        Assert.Equal(cpu.targetGoal, cpu.playerPCThirdPersonController[3].targetPoint);
+
+        // held deep in attack, near the opponents' goal, the carrier gets the ball back whenever he lets it go
+        bool released = false;
+        for (int i = 0; i < 600 && !(released && cpu.bestSupportSpot); i++)
+        {
+            carrier.transform.position = new Vector3(12, 0, 9);
+            if (Ball.myOwner != carrier.transform)
+            {
+                released |= Ball.previousBallOwner == carrier.transform;
+                LooseBall();
+                carrier.collisions.PickUpBall();
+            }
+            Scenes.Frame();
+        }
+        Assert.True(released);
+        Assert.NotNull(cpu.bestSupportSpot);
+        Scenes.Play(1.1f);
+        Assert.NotNull(cpu.supportingPlayer);
+
+        GoalKeeperController keeper = Find<GoalKeeperController>("KeeperA");
+        Vector3 toBall = Ball.transform.position - keeper.transform.position;
+        toBall.y = 0;
+        Assert.True(Vector3.Distance(keeper.transform.position, keeper.targetPoint.position) < 0.2f);
+        Assert.True(Vector3.Dot(keeper.transform.forward, toBall.normalized) > 0.9f);
+    }
+
+    [Fact]
+    public void CpuPunchesTheBallCarrierAndRunsToStompDownedOpponents()
+    {
+        GameLogic game = StartMatch();
+        KickOff(game);
+        LooseBall();
+        SoccerTeam cpu = game.teamB;
+        PlayerVariables carrier = game.teamA.playerVariables[2];
+        carrier.collisions.PickUpBall();
+        Scenes.Play(0.3f);
+        // the carrier stays in the way of the CPU's controlling player
+        bool attacked = false;
+        for (int i = 0; i < 240 && !attacked; i++)
+        {
+            Transform attacker = cpu.players[(int)cpu.controllingPlayer];
+            carrier.transform.position = attacker.position + attacker.forward;
+            Scenes.Frame();
+            Animator animator = attacker.GetComponent<Animator>();
+            attacked = animator.GetCurrentAnimatorStateInfo(1).IsName("Punch") || animator.GetCurrentAnimatorStateInfo(0).IsName("Tackle");
+        }
+        Assert.True(attacked);
+
+        PlayerVariables downed = game.teamA.playerVariables[3];
+        downed.ragdollController.enableRagdoll = true;
+        downed.ragdollController.timeOnGround = 30;
+        bool chased = false;
+        for (int i = 0; i < 300 && !chased; i++)
+        {
+            int near = Enumerable.Range(1, 4).First(j => !cpu.playerVariables[j].playerIsPaused);
+            downed.transform.position = cpu.players[near].position + new Vector3(3, 0, 0);
+            Scenes.Frame();
+            chased = cpu.playerPCThirdPersonController.Any(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
+        }
+        Assert.True(chased);
+    }
+
+    [Fact]
+    public void PlayersPickUpCatchDropAndFight()
+    {
+        GameLogic game = StartMatch();
+        KickOff(game);
+        SwitchOffCpu(game);
+        LooseBall();
+        PlayerVariables holder = game.teamA.playerVariables[1], hitter = game.teamB.playerVariables[1];
+        Collider ball = Ball.GetComponent<Collider>();
+
+        // a pass is caught by the catch range
+        Ball.transform.position = holder.transform.position;
+        holder.transform.Find("CatchRange").SendMessage("OnTriggerEnter", ball);
+        Assert.Equal(holder.transform, Ball.myOwner);
+        Assert.True(game.teamA.hasTheBall);
+        Assert.Equal(Bone(holder, "Shoulder_Left/Upperarm_Left/Forearm_Left/Hand_Left"), Ball.transform.parent);
+
+        // a weapon touched is picked up
+        GameObject bat = Object.Instantiate(game.weapons[0]);
+        hitter.SendMessage("OnCollisionEnter", new Collision(bat.GetComponent<Collider>()));
+        Assert.True(hitter.hasWeapon);
+        Assert.Equal(bat.transform, hitter.collisions.objectHeld);
+
+        // a bat hit costs health, spills blood and drops the ball
+        Scenes.Play(0.8f);
+        int health = holder.playerHealth;
+        int decals = GameObject.Find("PitchMarking").transform.childCount;
+        hitter.GetComponent<Animator>().Play("BatSwing", 1);
+        Bone(holder, "Neck/Head/HeadCollider").SendMessage("OnTriggerEnter", Fist(hitter));
+        Assert.Null(Ball.myOwner);
+        Assert.False(game.teamA.hasTheBall);
+        Assert.InRange(holder.playerHealth, health - 14, health - 5);
+        Assert.True(holder.blood.isPlaying);
+        Assert.Equal(decals + 1, GameObject.Find("PitchMarking").transform.childCount);
+        Assert.Equal(1, hitter.collisions.weaponTimesUsed);
+
+        // a punch
+        hitter.collisions.DropObject();
+        Scenes.Play(0.8f);
+        hitter.GetComponent<Animator>().Play("Punch", 1);
+        Bone(holder, "Neck/Head/HeadCollider").SendMessage("OnTriggerEnter", Fist(hitter));
+        Assert.True(holder.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PunchedLight"));
+        Assert.False(hitter.playerCanAttack);
+
+        // the third use breaks the weapon
+        hitter.SendMessage("OnCollisionEnter", new Collision(bat.GetComponent<Collider>()));
+        hitter.collisions.UseWeapon();
+        hitter.collisions.UseWeapon();
+        Assert.True(hitter.hasWeapon);
+        hitter.collisions.UseWeapon();
+        Assert.False(hitter.hasWeapon);
+        Assert.Null(bat.transform.parent);
+    }
+
+    [Fact]
+    public void TackledPlayerLiesOpenToStompsUntilHeGetsUp()
+    {
+        GameLogic game = StartMatch();
+        KickOff(game);
+        SwitchOffCpu(game);
+        PlayerVariables tackler = game.teamA.playerVariables[1], tackled = game.teamB.playerVariables[1];
+        tackler.GetComponent<Animator>().SetTrigger("Tackle");
+        int health = tackled.playerHealth;
+        tackled.transform.Find("CatchRange").SendMessage("OnTriggerEnter", tackler.transform.Find("CatchRange").GetComponent<Collider>());
+        Assert.True(tackled.ragdollController.enableRagdoll);
+        Assert.InRange(tackled.playerHealth, health - 9, health - 6);
+        Scenes.Frame();
+        Assert.True(tackled.ragdollController.playerOpenToGroundAttack);
+        Assert.False(tackled.playerIsLive);
+        Assert.False(tackled.GetComponent<Animator>().enabled);
+
+        // a stomp keeps him down longer
+        tackled.ragdollController.stompingPauseTime = 5;
+        Scenes.Play(4.2f);
+        Assert.True(tackled.ragdollController.enableRagdoll);
+        Scenes.Play(5);
+        Assert.False(tackled.ragdollController.enableRagdoll);
+        Assert.False(tackled.ragdollController.playerOpenToGroundAttack);
+        Assert.True(tackled.GetComponent<Animator>().enabled);
+    }
+
+    [Fact]
+    public void PlayersWithoutHealthLoseTheirHeadsAndFourDeadEndTheMatch()
+    {
+        GameLogic game = StartMatch();
+        KickOff(game);
+        PlayerVariables[] cpu = game.teamB.playerVariables;
+        for (int i = 1; i <= 3; i++) cpu[i].playerHealth = 0;
+        Scenes.Frame();
+        Assert.All(cpu.Skip(1).Take(3), p =>
+        {
+            Assert.Equal(-999, p.playerHealth);
+            Assert.NotNull(p.transform.Find("PlayerHead(Clone)"));
+            Assert.True(p.ragdollController.enableRagdoll);
+            Assert.False(p.enabled);
+        });
+        Assert.False(game.gamePaused);
+
+        cpu[4].playerHealth = -3;
+        Scenes.Frame();
+        Assert.True(game.gamePaused);
+        Assert.Equal(game.teamA.teamName + " wins - headless victory", Text("scoreBoardWinnerOne"));
+        Assert.Equal(3, Control.playerScore);
+        Assert.Equal(0, Control.cpuScore);
+    }
+
+    [Fact]
+    public void CrowdThrowsWeaponsTowardsTheBallButNeverMoreThanTen()
+    {
+        GameLogic game = StartMatch();
+        GameObject[] weapons = GameObject.FindGameObjectsWithTag("Weapon");
+        Assert.Single(weapons);
+        Assert.True(Vector3.Dot(weapons[0].GetComponent<Rigidbody>().velocity, Ball.transform.position - weapons[0].transform.position) > 0);
+        Scenes.Play(5);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Weapon").Length);
+        Scenes.Play(55);
+        Assert.Equal(10, GameObject.FindGameObjectsWithTag("Weapon").Length);
+    }
+
+    [Fact]
+    public void PauseStopsTheMatchAndItsMenuChangesCameraRestartsOrExits()
+    {
+        GameLogic game = StartMatch();
+        Scenes.Frame();
+        TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
+        Input.Press("Escape");
+        Scenes.Frame();
+        Input.Release("Escape");
+        Assert.True(game.gamePaused);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(AudioListener.pause);
+        Assert.True(Shown("PauseMenu"));
+        Assert.Null(TouchInputManager.renderedLayout);
+        touch.buttonHeld = true;
+        Scenes.Frame();
+        Assert.False(touch.GetButton);
+        touch.buttonHeld = false;
+        string clock = Text("Timer");
+        Scenes.Play(2);
+        Assert.Equal(clock, Text("Timer"));
+
+        Find<ChangeCamera>("ChangeCameraButton").OnClick();
+        Assert.Equal("Tele", Text("ChangeCameraButton"));
+
+        Find<HUD>("PauseButton").OnClick();
+        Assert.False(game.gamePaused);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(AudioListener.pause);
+        Assert.False(Shown("PauseMenu"));
+        Assert.Equal(LayoutID.BloodSport, TouchInputManager.renderedLayout);
+        Assert.Contains("\"optCamera\":1", File.ReadAllText(DataFile("playerData.dat")));
+        Assert.Equal(new Vector3(18.5f, 5.5f, 0), Camera.main.transform.localPosition);
+
+        Find<OptionLogic>("OptionLogic").RestartMatch();
+        Assert.Equal("Reduce draw calls", Engine.sceneName);
+        Assert.NotSame(game, Camera.main.GetComponent<GameLogic>());
+        Scenes.Frame();
+        Find<OptionLogic>("OptionLogic").ExitMatch();
+        Assert.Equal("Main Menu", Engine.sceneName);
+        Assert.Equal("ExitMatch", Control.gameMode);
+        Assert.True(Shown("MainMenuScreen"));
+    }
+
+    [Fact]
+    public void CameraFollowsTheBallWithinItsLimitsAndRecordedMatchesShareReplays()
+    {
+        PlayBtn menu = StartGame();
+        menu.LoadOptions();
+        Find<OptionLogic>("OptionLogic").IncrementOptionRecording();
+        Find<OptionLogic>("OptionLogic").SaveOptions();
+        menu.LoadTeamSelection();
+        menu.StartQuickMatch();
+        Scenes.Frame();
+        GameLogic game = Camera.main.GetComponent<GameLogic>();
+        Assert.True(Everyplay.isRecording);
+        Assert.True(game.shareReplayObject.activeSelf);
+
+        KickOff(game);
+        SwitchOffCpu(game);
+        LooseBall();
+        Ball.thisRigidbody.isKinematic = true;
+        Ball.transform.position = new Vector3(40, 0.3f, 80);
+        Transform rig = GameObject.FindWithTag("CameraControl").transform;
+        float before = Vector3.Distance(rig.position, new Vector3(34, 0.3f, 67));
+        Scenes.Play(4);
+        Assert.True(Vector3.Distance(rig.position, new Vector3(34, 0.3f, 67)) < before / 2);
+        Scenes.Play(20);
+        Assert.InRange(rig.position.x, 30, 34.5f);
+        Assert.InRange(rig.position.z, 60, 67.5f);
+
+        Camera.main.GetComponent<EveryplayManager>().ShareReplay();
+        Assert.Equal(game.teamAScore + " - " + game.teamBScore, Everyplay.metadata["score"]);
+        Assert.Equal(game.teamA.teamName, Everyplay.metadata["player_team"]);
+        Assert.Equal(game.teamB.teamName, Everyplay.metadata["cpu_team"]);
+        Assert.Equal("Default", Everyplay.metadata["camera"]);
+    }
+
+    [Fact]
+    public void SmallBehavioursOfMenuAndMatch()
+    {
+        StartGame();
+        Light light = Find<Light>("Menu Light");
+        Transform stadium = GameObject.Find("Stadium").transform;
+        Transform ball = GameObject.Find("MenuBall").transform;
+        float intensity = light.intensity, radius = Vector3.Distance(light.transform.position, stadium.position);
+        Vector3 lightPosition = light.transform.position;
+        Quaternion spin = ball.rotation;
+        Scenes.Play(1);
+        Assert.Equal(intensity + 30 * 0.0015f, light.intensity, 3);
+        Assert.Equal(radius, Vector3.Distance(light.transform.position, stadium.position), 3);
+        Assert.NotEqual(lightPosition, light.transform.position);
+        Assert.NotEqual(spin, ball.rotation);
+
+        GameLogic game = StartMatch();
+        Transform crowd = GameObject.Find("Crowd").transform;
+        Assert.Equal(6, crowd.childCount);
+        Assert.False(crowd.GetComponent<SpriteRenderer>().enabled);
+        Scenes.Play(1);
+        Assert.Contains("fps", GUI.lastLabel);
+
+        game.GetComponent<AudioManager>().PlaySound(3, 0);
+        Assert.Equal(game.GetComponent<AudioManager>().audioClip[3], game.GetComponent<AudioSource>().clip);
+        Assert.True(game.GetComponent<AudioSource>().isPlaying);
+
+        SupportSpot spot = game.teamA.supportSpots[0].GetComponent<SupportSpot>();
+        spot.safePassScore = 0.5f;
+        spot.distanceAway = 0.8f;
+        Scenes.Play(3.1f);
+        Assert.Equal(0.4f, spot.transform.localScale.x, 3);
+
+        HUD hud = Find<HUD>("PauseButton");
+        hud.topHud[0].topAnchor.absolute = 10;
+        hud.iOSResize();
+        Assert.Equal(-32, hud.topHud[0].topAnchor.absolute);
+        Assert.Equal(1, hud.topHud[0].topAnchor.relative);
+        Assert.Equal(-42, hud.topHud[1].bottomAnchor.absolute);
+    }
+}
