@@ -181,8 +181,8 @@ public static class Scenes
         SoccerTeam teamB = Team("TeamB", "RedTeam", ball);
         teamA.isPC = false;
         teamA.hasTheBall = true;
-        teamA.targetGoal = Goal("GoalB", "TeamB", 61).transform;
-        teamB.targetGoal = Goal("GoalA", "TeamA", -2).transform;
+        teamA.targetGoal = Goal("GoalB", "TeamB", 63).transform;
+        teamB.targetGoal = Goal("GoalA", "TeamA", -4).transform;
         GameObject stands = Child(null, "Stands");
         foreach (Vector3[] box in new[] { new[] { new Vector3(12, 10, -14), new Vector3(60, 20, 20) }, new[] { new Vector3(12, 10, 84), new Vector3(60, 20, 20) },
             new[] { new Vector3(-26, 10, 35), new Vector3(40, 20, 140) }, new[] { new Vector3(54, 10, 35), new Vector3(40, 20, 140) } })

@@ -207,7 +207,6 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Play(ulong delay) { isPlaying = true; }
         public void PlayDelayed(float delay) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public static class AudioListener

@@ -281,7 +281,7 @@ namespace UnityEngine
         internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return original is Material m ? new Material(m) : original;
+            if (source == null) return original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<(Component, Component)> pairs = new List<(Component, Component)>();
             GameObject clone = CloneObject(source, null, map, pairs);

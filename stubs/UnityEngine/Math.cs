@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -183,7 +182,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random generator = new System.Random();
-        public static void InitState(int seed) { generator = new System.Random(seed); }
         // int: max excluded
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
         // float: max included

@@ -90,10 +90,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => !((Object)(object)c).destroyed); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>() { return transform.GetComponentsInChildren<T>(false).FirstOrDefault(); }
 
         public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -167,7 +164,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour b) Engine.EnabledChanged(b);
             }
         }
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -236,7 +232,6 @@ namespace UnityEngine
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
@@ -260,11 +255,8 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p) { return rotation * Vector3.Scale(lossyScale, p) + position; }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static void Reset() { deltaTime = 0; time = 0; timeScale = 1; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
