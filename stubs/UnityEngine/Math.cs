@@ -185,7 +185,7 @@ namespace UnityEngine
         // int: max excluded
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
         // float: max included
-        public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
+        public static float Range(float min, float max) { return min + generator.Next(0, 1000001) / 1000000f * (max - min); }
     }
 
     public struct Color
