@@ -145,15 +145,23 @@ public class MatchTests : GameTest
         touch.joystickInput = Vector2.zero;
         Assert.True(Vector3.Distance(start, player.transform.position) > 2);
 
-        // press: pass
+        // press: pass to a team mate far ahead, who stops waiting in place and runs for it
         LooseBall();
+        PlayerVariables receiver = team.playerVariables[1];
+        player.transform.position = new Vector3(32, 0, 8);
+        player.transform.rotation = Quaternion.identity;
+        receiver.transform.position = new Vector3(32, 0, 23);
         player.collisions.PickUpBall();
         Assert.Equal(player.transform, Ball.myOwner);
         Scenes.Play(0.6f);
+        receiver.PauseInPlace(5);
         touch.buttonHeld = true;
         Scenes.Frame();
         touch.buttonHeld = false;
-        Scenes.Play(0.4f);
+        Scenes.Frame();
+        Assert.False(receiver.playerPausedInPlace);
+        Assert.True(receiver.pCThirdPersonController.recievingBall);
+        Scenes.Play(0.3f);
         Assert.Null(Ball.myOwner);
         Assert.Equal(player.transform, Ball.previousBallOwner);
         Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ThrowBall"));
@@ -232,6 +240,14 @@ public class MatchTests : GameTest
         player.SendMessage("StompHit");
         Assert.True(downed.playerHealth < health);
         Assert.True(downed.blood.isPlaying);
+
+        // off the downed player, the next stomp ends the attack: he moves again, and the downed player is open again
+        Assert.True(player.playerIsPaused);
+        player.SendMessage("OnTriggerExit", downed.transform.Find("Ragdoll").GetComponent<Collider>());
+        player.SendMessage("StompHit");
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("BreakAnimation"));
+        Assert.False(player.playerIsPaused);
+        Assert.True(downed.ragdollController.playerOpenToGroundAttack);
     }
 
     [Fact]
