@@ -371,13 +371,14 @@ public static class Scenes
     {
         Collider[] colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
         Bounds[] bounds = colliders.Select(c => c.bounds).ToArray();
+        Object[] bodies = colliders.Select(Body).ToArray();
         HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
         for (int i = 0; i < colliders.Length; i++)
         {
             for (int j = i + 1; j < colliders.Length; j++)
             {
                 Collider a = colliders[i], b = colliders[j];
-                if (Body(a) == Body(b) || !bounds[i].Intersects(bounds[j])) continue;
+                if (bodies[i] == bodies[j] || !bounds[i].Intersects(bounds[j])) continue;
                 now.Add((a, b));
                 bool entered = !touching.Contains((a, b));
                 if (a.isTrigger || b.isTrigger)
