@@ -63,6 +63,15 @@ public abstract class GameTest : IDisposable
         foreach (PCThirdPersonController ai in game.teamB.playerPCThirdPersonController) ai.enabled = false;
     }
 
+    // the player picks one of his team, as TouchControl switches: no automatic switch for a while
+    protected static PlayerVariables TakeControl(SoccerTeam team, int player)
+    {
+        team.StopAutoSwitchCoroutine();
+        team.switchControllingPlayer(player);
+        team.DisableAutoSwitch(60);
+        return team.playerVariables[player];
+    }
+
     protected static void LooseBall()
     {
         if (Ball.myOwner) Ball.myOwner.GetComponent<Collisions>().DropBall();

@@ -129,10 +129,7 @@ public class MatchTests : GameTest
         KickOff(game);
         SwitchOffCpu(game);
         SoccerTeam team = game.teamA;
-        team.StopAutoSwitchCoroutine();
-        team.switchControllingPlayer(2);
-        team.DisableAutoSwitch(60);
-        PlayerVariables player = team.playerVariables[2];
+        PlayerVariables player = TakeControl(team, 2);
         TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
         Assert.True(team.playerCharacterControllerLogic[2].enabled);
 
@@ -191,10 +188,7 @@ public class MatchTests : GameTest
         SwitchOffCpu(game);
         LooseBall();
         SoccerTeam team = game.teamA;
-        team.StopAutoSwitchCoroutine();
-        team.switchControllingPlayer(2);
-        team.DisableAutoSwitch(60);
-        PlayerVariables player = team.playerVariables[2];
+        PlayerVariables player = TakeControl(team, 2);
         Animator animator = player.GetComponent<Animator>();
         TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
         void Press(int frames, Vector2 joystick)
