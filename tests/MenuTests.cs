@@ -101,6 +101,22 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void TeamSelectionOpenedAgainActsOnTheTeamItShows()
+    {
+        PlayBtn menu = StartGame();
+        menu.LoadTeamSelection();
+        Find<TeamSelection>("TeamSelectionScreen").PrevTeam();
+        Input.Press("Escape");
+        Scenes.Frame();
+        Input.Release("Escape");
+        menu.LoadTeamSelection();
+        Assert.Equal("Warriors", Text("TeamLabel"));
+        menu.StartQuickMatch();
+        Assert.Equal(0, Control.playerTeamIndex);
+        Assert.NotEqual(0, Control.cpuTeamIndex);
+    }
+
+    [Fact]
     public void TutorialPlaysTheFirstTwoTeamsWithAFiftyMinuteClock()
     {
         StartGame().StartTutorial();
@@ -185,6 +201,25 @@ public class MenuTests : GameTest
         menu.StartQuickMatch();
         Scenes.Frame();
         Assert.Equal("Crusher", Camera.main.GetComponent<GameLogic>().teamA.playerVariables[0].playerName);
+    }
+
+    [Fact]
+    public void TeamEditorOpenedAgainSavesTheTeamItShows()
+    {
+        PlayBtn menu = StartGame();
+        BuyFullVersion();
+        menu.LoadEditor();
+        Find<EditorLogic>("EditorScreen").PrevTeam();
+        Input.Press("Escape");
+        Scenes.Frame();
+        Input.Release("Escape");
+        menu.LoadEditor();
+        Assert.Equal("Warriors", Text("TeamNameInput"));
+        Find<UIInput>("TeamNameInput").value = "Wolves";
+        Find<EditorLogic>("EditorScreen").MySubmit();
+        Assert.Equal("Wolves", Control.teamNames[0]);
+        Assert.Equal("Juggernauts", Control.teamNames[9]);
+        Assert.Equal("Carey", Control.playerNames[45]);
     }
 
     [Fact]

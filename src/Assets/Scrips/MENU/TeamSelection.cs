@@ -11,6 +11,7 @@ public class TeamSelection : MonoBehaviour {
 	private void OnEnable() 
 	{
 		gameControl = GameObject.FindGameObjectWithTag("GameControl").GetComponent<GameControl>();
+		teamEditing = 0;
 		teamLabel.text = gameControl.teamNames[0];
 	}
 	

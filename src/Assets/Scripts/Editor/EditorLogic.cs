@@ -23,6 +23,7 @@ public class EditorLogic :
 		this.gameControl = GameObject.FindGameObjectWithTag("GameControl").GetComponent<GameControl>();
 		this.gameControl.editorLogic = this;
 		this.gameControl.Load();
+		this.teamEditing = 0;
 		this.teamLabel.text = this.gameControl.teamNames[0];
 		int num = 0;
 		UILabel[] array = this.playerLabels;
