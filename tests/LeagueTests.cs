@@ -101,6 +101,25 @@ public class LeagueTests : GameTest
         Assert.True(Shown("LeagueTeamSelectionScreen"));
         Assert.Equal(99, league.playerTeamSelected);
         Assert.All(league.leagueTable.Cast<int>().Where((value, cell) => cell % 6 != 0), value => Assert.Equal(0, value));
+
+        // at the next start, a team chosen for the new league is kept and saved
+        for (int start = 0; start < 2; start++)
+        {
+            Scenes.Register();
+            menu = StartGame();
+            menu.LoadLeague();
+            if (start == 0)
+            {
+                Assert.True(Shown("LeagueTeamSelectionScreen"));
+                Find<TeamSelection>("LeagueTeamSelectionScreen").NextTeam();
+                Find<TeamSelection>("LeagueTeamSelectionScreen").NextTeam();
+                menu.ChooseLeagueTeam();
+                menu.LoadLeague();
+            }
+            Assert.True(Shown("LeagueScreen"));
+            Assert.Equal("Vikings", Text("PlayerTeam"));
+            Assert.All(Enumerable.Range(1, 10), i => Assert.Equal("0", Text("PlayedTeam" + i)));
+        }
     }
 
     [Fact]

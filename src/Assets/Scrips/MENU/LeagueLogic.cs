@@ -387,7 +387,7 @@ public class LeagueLogic : MonoBehaviour {
 				data = LeagueData.ReadFrom(reader);
 			}
 			
-			if (data == null) {
+			if (data == null || data.playerTeamSelected == 99) {
 				return;
 			}
 			
