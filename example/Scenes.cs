@@ -227,9 +227,11 @@ public static class Scenes
         gameLogic.weaponsFromCrowd = true;
         gameLogic.weapons = new[] { Engine.Asset(() =>
         {
+            // the throw switches off the first collider; the bat lands on the second, and is picked up through it
             GameObject bat = new GameObject("Bat") { tag = "Weapon" };
             bat.AddComponent<BoxCollider>().size = new Vector3(0.2f, 1, 0.2f);
-            bat.AddComponent<Rigidbody>();
+            bat.AddComponent<BoxCollider>().size = new Vector3(0.2f, 1, 0.2f);
+            bat.AddComponent<Rigidbody>().mass = 2.5f;
             return bat;
         }) };
 
@@ -267,11 +269,45 @@ public static class Scenes
         keeper.AddComponent<GoalKeeperController>().targetPoint = At(Child(null, name + "Point"), 12, 0, z).transform;
     }
 
+    // the player's animator controller: for each trigger the scripts set, the state it leads to on
+    // the base layer or the arm layer, its clip length, and the events of the ground attack clips
+    static readonly RuntimeAnimatorController PlayerAnimations = Animations();
+
+    static RuntimeAnimatorController Animations()
+    {
+        RuntimeAnimatorController controller = new RuntimeAnimatorController { defaultStates = new[] { "Base Layer.Locomotion", "Arms.Idle" } };
+        void State(string trigger, string fullPath, float length, string footLands = null)
+        {
+            controller.triggers[trigger] = new AnimatorState
+            {
+                layer = fullPath.StartsWith("Arms.") ? 1 : 0, fullPath = fullPath, length = length,
+                events = footLands == null ? new KeyValuePair<float, string>[0] : new[] { 0.8f, 1.8f, 2.8f, 3.8f }.Select(t => new KeyValuePair<float, string>(t, footLands)).ToArray()
+            };
+        }
+        State("Punch", "Arms.Punch", 0.7f);
+        State("SwingBat", "Arms.BatSwing", 0.8f);
+        State("PunchedLight", "Arms.HitByPunch", 0.5f);
+        State("Punched", "Base Layer.MaleArm|Punched", 5.4f);
+        State("PickUp", "Base Layer.Pick Up", 0.6f);
+        State("PickUpM", "Base Layer.Pick Up", 0.6f);
+        State("CatchBall", "Base Layer.CatchBall", 0.55f);
+        State("ThrowBall", "Base Layer.ThrowBall", 0.9f);
+        State("KickBall", "Base Layer.KickBall", 1.5f);
+        State("Tackle", "Base Layer.Tackle", 2.4f);
+        State("GroundAttack", "Base Layer.GroundAttack", 5, "StompHit");
+        State("GroundAttackWithWeapon", "Base Layer.GroundAttackWithWeapon", 5, "BatGroundHit");
+        State("BreakAnimation", "Base Layer.BreakAnimation", 0.2f);
+        State("Cheer", "Base Layer.Cheer", 5);
+        State("Sad", "Base Layer.Sad", 5);
+        return controller;
+    }
+
     // the player prefab that SoccerTeam spawns
     static GameObject Player(GameObject ball)
     {
         GameObject player = new GameObject("Player") { tag = "Player" };
         Animator animator = player.AddComponent<Animator>();
+        animator.runtimeAnimatorController = PlayerAnimations;
         player.AddComponent<CharacterController>();
         player.AddComponent<Rigidbody>().isKinematic = true;
         for (int i = 0; i < 3; i++) player.AddComponent<AudioSource>();
@@ -288,7 +324,7 @@ public static class Scenes
         At(back, 0, 1.2f, 0);
         GameObject head = At(Child(Child(back, "Neck"), "Head"), 0, 1.7f, 0);
         Child(Child(Child(Child(back, "Shoulder_Left"), "Upperarm_Left"), "Forearm_Left"), "Hand_Left");
-        GameObject rightHand = At(Child(Child(Child(Child(back, "Shoulder_Right"), "Upperarm_Right"), "Forearm_Right"), "Hand_Right"), 0.3f, 1.2f, 0.3f);
+        GameObject rightHand = At(Child(Child(Child(Child(back, "Shoulder_Right"), "Upperarm_Right"), "Forearm_Right"), "Hand_Right"), 0.4f, 1.2f, 0.3f);
         Child(Child(player, "Show State"), "StateDebug").AddComponent<GUIText>();
         Child(player, "BlobShadow", "ShadowLow");
         variables.playerControlArrow = Child(player, "ControlArrow", "Untagged", false).transform;
@@ -308,12 +344,14 @@ public static class Scenes
         ragdoll.AddComponent<RootGameObject>().rootGameObject = player.transform;
 
         GameObject fist = Child(rightHand, "Fist", "Fist");
+        fist.transform.localPosition = Vector3.zero;
         Trigger<SphereCollider>(fist).radius = 0.15f;
         GetAnimator fistAnimator = fist.AddComponent<GetAnimator>();
         fistAnimator.animator = animator;
         fistAnimator.rootGameObject = player.transform;
 
         GameObject headCollider = Child(head, "HeadCollider");
+        headCollider.transform.localPosition = Vector3.zero;
         Trigger<SphereCollider>(headCollider).radius = 0.2f;
         HeadCollision headCollision = headCollider.AddComponent<HeadCollision>();
         headCollision.rootGameObject = player.transform;
@@ -331,8 +369,23 @@ public static class Scenes
         Engine.Frame(FrameTime, () =>
         {
             Move(Time.deltaTime);
+            SwingRightHands();
             Contacts();
         });
+    }
+
+    // as the punch and bat swing clips move it: the right hand at head height in front while the arm
+    // layer plays Arms.Punch or Arms.BatSwing, else at rest
+    static void SwingRightHands()
+    {
+        foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+        {
+            Transform hand = animator.transform.Find("MaleArm/COG/Back/Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right");
+            if (hand == null || !animator.enabled) continue;
+            AnimatorStateInfo arms = animator.GetCurrentAnimatorStateInfo(1);
+            bool swinging = arms.IsName("Arms.Punch") || arms.IsName("Arms.BatSwing");
+            hand.position = animator.transform.TransformPoint(swinging ? new Vector3(0, 1.7f, 0.8f) : new Vector3(0.4f, 1.2f, 0.3f));
+        }
     }
 
     public static void Play(float seconds)

@@ -72,6 +72,44 @@ public abstract class GameTest : IDisposable
         return team.playerVariables[player];
     }
 
+    // the joystick towards a point, as seen from the match camera
+    protected static void Steer(Transform player, Vector3 target)
+    {
+        Vector3 way = Quaternion.Inverse(Camera.main.transform.rotation) * (target - player.position);
+        Vector3 stick = new Vector3(way.x, way.z, 0).normalized;
+        Camera.main.GetComponent<TouchInputHolder>().joystickInput = new Vector2(stick.x, stick.y);
+    }
+
+    // the controlled player runs by the joystick until he is that close to the target
+    protected static void RunTo(Transform player, Transform target, float within)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 way = target.position - player.position;
+            way.y = 0;
+            if (way.magnitude <= within) break;
+            Steer(player, target.position);
+            Scenes.Frame();
+        }
+        Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;
+        Scenes.Frame();
+    }
+
+    // the button held for some frames with the joystick pushed, then let go
+    protected static void Press(int frames, Vector2 joystick)
+    {
+        TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
+        for (int i = 0; i < frames; i++)
+        {
+            touch.joystickInput = joystick;
+            touch.buttonHeld = true;
+            Scenes.Frame();
+        }
+        touch.buttonHeld = false;
+        Scenes.Frame();
+        touch.joystickInput = Vector2.zero;
+    }
+
     protected static void LooseBall()
     {
         if (Ball.myOwner) Ball.myOwner.GetComponent<Collisions>().DropBall();

@@ -90,35 +90,67 @@ public class MatchTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // the kick-off after a goal, with the player walking onto the ball when his team takes it
+    static void KickOffAfterGoal(GameLogic game)
+    {
+        for (int i = 0; i < 30 * 40 && !game.isGameInPlay; i++)
+        {
+            Program.TakeKickOff(game);
+            Scenes.Frame();
+        }
+        Assert.True(game.isGameInPlay);
+        string clock = game.timerLabel.text;
+        Scenes.Play(1.1f);
+        Assert.NotEqual(clock, game.timerLabel.text);
+    }
+
     [Fact]
-    public void GoalScoresForTheOtherTeamThenTheBallGoesBackToTheCentre()
+    public void GoalsScoreForTheOtherTeamThenBothTeamsLineUpAndKickOff()
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        int teamAScore = game.teamAScore, teamBScore = game.teamBScore + 1;
-        Vector3 centre = new Vector3(12, 0.3f, 29);
+        SwitchOffCpu(game);
+        // the player whose place is behind the centre spot runs onto the ball and into the CPU's goal with it
+        Transform scorer = TakeControl(game.teamA, 4).transform;
         LooseBall();
-        Find<GoalTrigger>("GoalA").SendMessage("OnTriggerEnter", Ball.GetComponent<Collider>());
+        for (int i = 0; i < 30 * 30 && game.teamAScore == 0; i++)
+        {
+            Steer(scorer, Ball.myOwner == scorer ? new Vector3(12, 0, 64) : Ball.transform.position);
+            Scenes.Frame();
+        }
+        Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;
 
-        Assert.Equal(teamBScore, game.teamBScore);
-        Assert.Equal(game.teamAShort + " " + teamAScore + " - " + teamBScore + " " + game.teamBShort, Text("Score"));
-        Assert.Equal(teamAScore + " : " + teamBScore, Text("ScoreBoardLabelOne"));
+        Assert.Equal(1, game.teamAScore);
+        Assert.Equal(game.teamAShort + " 1 - 0 " + game.teamBShort, Text("Score"));
+        Assert.Equal("1 : 0", Text("ScoreBoardLabelOne"));
         Assert.True(game.pauseMatchTimer);
-        Assert.All(game.teamB.players.Where(p => p.GetComponent<Animator>().enabled), p => Assert.True(p.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Cheer")));
-        Assert.All(game.teamA.players.Where(p => p.GetComponent<Animator>().enabled), p => Assert.True(p.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Sad")));
+        Assert.All(game.teamA.players.Where(p => p.GetComponent<Animator>().enabled), p => Assert.True(p.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Cheer")));
+        Assert.All(game.teamB.players.Where(p => p.GetComponent<Animator>().enabled), p => Assert.True(p.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Sad")));
 
         Scenes.Play(3.1f);
-        Assert.Null(Ball.myOwner);
-        Assert.True(Vector3.Distance(centre, Ball.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(12, 0.3f, 29), Ball.transform.position) < 0.01f);
         Assert.True(Ball.thisRigidbody.isKinematic);
         Assert.False(Ball.canMove);
-        // the team that conceded takes the ball: here its controlled player walks onto it
-        Scenes.Play(2);
-        PlayerVariables taker = game.teamA.playerVariables[game.teamA.controllingPlayer ?? 4];
-        taker.SendMessage("OnCollisionEnter", new Collision(Ball.GetComponent<Collider>()));
-        Assert.Equal(taker.transform, Ball.myOwner);
-        KickOff(game);
-        Assert.True(Ball.canMove);
+        // on his way back the scorer walks over the ball: the line-up still ends
+        KickOffAfterGoal(game);
+
+        // the ball rolls into the player's own goal while his player stands beyond the centre spot,
+        // who walks over the ball on his way back to his place
+        SwitchOffCpu(game);
+        Transform back = TakeControl(game.teamA, 4).transform;
+        for (int i = 0; i < 30 * 10 && Vector3.Distance(back.position, new Vector3(12, 0, 33)) > 0.3f; i++)
+        {
+            Steer(back, new Vector3(12, 0, 33));
+            Scenes.Frame();
+        }
+        Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;
+        LooseBall();
+        Ball.transform.position = new Vector3(9, 0.3f, -1);
+        Ball.thisRigidbody.velocity = new Vector3(0, 0, -10);
+        for (int i = 0; i < 30 && game.teamBScore == 0; i++) Scenes.Frame();
+        Assert.Equal("1 : 1", Text("ScoreBoardLabelOne"));
+        Scenes.Play(3.1f);
+        KickOffAfterGoal(game);
         Assert.False(Ball.thisRigidbody.isKinematic);
     }
 
@@ -190,56 +222,50 @@ public class MatchTests : GameTest
         SoccerTeam team = game.teamA;
         PlayerVariables player = TakeControl(team, 2);
         Animator animator = player.GetComponent<Animator>();
-        TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
-        void Press(int frames, Vector2 joystick)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                touch.joystickInput = joystick;
-                touch.buttonHeld = true;
-                Scenes.Frame();
-            }
-            touch.buttonHeld = false;
-            Scenes.Frame();
-            touch.joystickInput = Vector2.zero;
-        }
 
         Press(1, Vector2.zero);
         Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("Punch"));
+        Scenes.Play(0.8f);
+        Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("Arms.Idle"));
 
         Press(6, new Vector2(1, 0));
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Tackle"));
         Assert.True(player.playerIsPaused);
         Scenes.Play(2.5f);
+        // the tackle is over: who touches him now stays on his feet
+        PlayerVariables touching = game.teamB.playerVariables[2];
+        touching.transform.position = player.transform.position + new Vector3(1, 0, 0);
+        Scenes.Frame();
+        Assert.False(touching.ragdollController.enableRagdoll);
 
         GameObject bat = Object.Instantiate(game.weapons[0]);
-        bat.transform.position = player.transform.position;
-        player.SendMessage("OnCollisionEnter", new Collision(bat.GetComponent<Collider>()));
+        bat.transform.position = player.transform.position + new Vector3(0, 0.3f, -3);
+        RunTo(player.transform, bat.transform, 0.6f);
         Assert.True(player.hasWeapon);
         Scenes.Play(0.7f);
         Press(1, Vector2.zero);
-        Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("SwingBat"));
+        Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("BatSwing"));
         player.collisions.DropObject();
         Scenes.Play(1);
 
+        // he walks onto a downed opponent and stomps him: each time the foot lands costs health
         PlayerVariables downed = game.teamB.playerVariables[3];
+        downed.transform.position = player.transform.position + new Vector3(2, 0, 0);
         downed.ragdollController.enableRagdoll = true;
-        Scenes.Frame();
+        RunTo(player.transform, downed.transform, 0.3f);
         Assert.True(downed.ragdollController.playerOpenToGroundAttack);
-        player.SendMessage("OnTriggerEnter", downed.transform.Find("Ragdoll").GetComponent<Collider>());
+        int health = downed.playerHealth;
         Press(1, Vector2.zero);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("GroundAttack"));
         Assert.False(downed.ragdollController.playerOpenToGroundAttack);
-        int health = downed.playerHealth;
-        player.SendMessage("StompHit");
-        Assert.True(downed.playerHealth < health);
+        Scenes.Play(1);
+        Assert.InRange(downed.playerHealth, health - 3, health - 2);
         Assert.True(downed.blood.isPlaying);
 
-        // off the downed player, the next stomp ends the attack: he moves again, and the downed player is open again
+        // off the downed player, the next time the foot lands ends the attack: he moves again, and the downed player is open again
         Assert.True(player.playerIsPaused);
         player.SendMessage("OnTriggerExit", downed.transform.Find("Ragdoll").GetComponent<Collider>());
-        player.SendMessage("StompHit");
-        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("BreakAnimation"));
+        Scenes.Play(1);
         Assert.False(player.playerIsPaused);
         Assert.True(downed.ragdollController.playerOpenToGroundAttack);
     }

@@ -5,11 +5,6 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    static Collider Fist(PlayerVariables player)
-    {
-        return Bone(player, "Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right/Fist").GetComponent<Collider>();
-    }
-
     [Fact]
     public void CpuTeamAttacksWithTheBallSupportsAndShootsAndItsKeeperWatchesTheBall()
     {
@@ -86,6 +81,17 @@ public class PlayTests : GameTest
         Assert.True(chased);
     }
 
+    // the controlled player comes up to the other from his left, face to face, and presses the button
+    static void Hit(PlayerVariables hitter, PlayerVariables other)
+    {
+        Animator arms = hitter.GetComponent<Animator>();
+        for (int i = 0; i < 300 && (other.ragdollController.enableRagdoll || !hitter.playerCanAttack || !arms.GetCurrentAnimatorStateInfo(1).IsName("Idle")); i++) Scenes.Frame();
+        hitter.transform.position = other.transform.position + new Vector3(-3, 0, 0);
+        RunTo(hitter.transform, other.transform, 0.95f);
+        Press(1, Vector2.zero);
+        Scenes.Play(0.2f);
+    }
+
     [Fact]
     public void PlayersPickUpCatchDropAndFight()
     {
@@ -93,51 +99,44 @@ public class PlayTests : GameTest
         KickOff(game);
         SwitchOffCpu(game);
         LooseBall();
-        PlayerVariables holder = game.teamA.playerVariables[1], hitter = game.teamB.playerVariables[1];
-        Collider ball = Ball.GetComponent<Collider>();
+        PlayerVariables holder = game.teamB.playerVariables[1], hitter = TakeControl(game.teamA, 2);
 
         // a pass is caught by the catch range
         Ball.transform.position = holder.transform.position;
-        holder.transform.Find("CatchRange").SendMessage("OnTriggerEnter", ball);
+        holder.transform.Find("CatchRange").SendMessage("OnTriggerEnter", Ball.GetComponent<Collider>());
         Assert.Equal(holder.transform, Ball.myOwner);
-        Assert.True(game.teamA.hasTheBall);
+        Assert.True(game.teamB.hasTheBall);
         Assert.Equal(Bone(holder, "Shoulder_Left/Upperarm_Left/Forearm_Left/Hand_Left"), Ball.transform.parent);
 
-        // a weapon touched is picked up
+        // a weapon run onto is picked up
         GameObject bat = Object.Instantiate(game.weapons[0]);
-        hitter.SendMessage("OnCollisionEnter", new Collision(bat.GetComponent<Collider>()));
+        bat.transform.position = hitter.transform.position + new Vector3(0, 0.3f, 3);
+        RunTo(hitter.transform, bat.transform, 0.6f);
         Assert.True(hitter.hasWeapon);
         Assert.Equal(bat.transform, hitter.collisions.objectHeld);
 
-        // a bat hit costs health, spills blood and drops the ball
-        Scenes.Play(0.8f);
-        int health = holder.playerHealth;
+        // each bat swing at a head costs health and spills blood, the first drops the ball, the third breaks the bat
         int decals = GameObject.Find("PitchMarking").transform.childCount;
-        hitter.GetComponent<Animator>().Play("BatSwing", 1);
-        Bone(holder, "Neck/Head/HeadCollider").SendMessage("OnTriggerEnter", Fist(hitter));
-        Assert.Null(Ball.myOwner);
-        Assert.False(game.teamA.hasTheBall);
-        Assert.InRange(holder.playerHealth, health - 14, health - 5);
-        Assert.True(holder.blood.isPlaying);
-        Assert.Equal(decals + 1, GameObject.Find("PitchMarking").transform.childCount);
-        Assert.Equal(1, hitter.collisions.weaponTimesUsed);
-
-        // a punch
-        hitter.collisions.DropObject();
-        Scenes.Play(0.8f);
-        hitter.GetComponent<Animator>().Play("Punch", 1);
-        Bone(holder, "Neck/Head/HeadCollider").SendMessage("OnTriggerEnter", Fist(hitter));
-        Assert.True(holder.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PunchedLight"));
-        Assert.False(hitter.playerCanAttack);
-
-        // the third use breaks the weapon
-        hitter.SendMessage("OnCollisionEnter", new Collision(bat.GetComponent<Collider>()));
-        hitter.collisions.UseWeapon();
-        hitter.collisions.UseWeapon();
-        Assert.True(hitter.hasWeapon);
-        hitter.collisions.UseWeapon();
-        Assert.False(hitter.hasWeapon);
+        for (int swing = 1; swing <= 3; swing++)
+        {
+            PlayerVariables hit = game.teamB.playerVariables[swing];
+            int health = hit.playerHealth;
+            Hit(hitter, hit);
+            Assert.InRange(hit.playerHealth, health - 14, health - 5);
+            Assert.True(hit.blood.isPlaying);
+            Assert.Null(Ball.myOwner);
+            Assert.Equal(swing < 3, hitter.hasWeapon);
+        }
+        Assert.False(game.teamB.hasTheBall);
+        Assert.Equal(decals + 3, GameObject.Find("PitchMarking").transform.childCount);
         Assert.Null(bat.transform.parent);
+
+        // a punch, away from the ball
+        PlayerVariables punched = game.teamB.playerVariables[4];
+        Hit(hitter, punched);
+        Assert.True(punched.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("HitByPunch"));
+        Assert.True(punched.blood.isPlaying);
+        Assert.False(hitter.playerCanAttack);
     }
 
     [Fact]
@@ -165,6 +164,7 @@ public class PlayTests : GameTest
         Assert.False(tackled.ragdollController.enableRagdoll);
         Assert.False(tackled.ragdollController.playerOpenToGroundAttack);
         Assert.True(tackled.GetComponent<Animator>().enabled);
+        Assert.True(tackled.pCThirdPersonController.enabled);
     }
 
     [Fact]
@@ -193,7 +193,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void CrowdThrowsWeaponsTowardsTheBallButNeverMoreThanTen()
+    public void CrowdThrowsWeaponsTowardsTheBallThatArePickedUpButNeverMoreThanTen()
     {
         GameLogic game = StartMatch();
         GameObject[] weapons = GameObject.FindGameObjectsWithTag("Weapon");
@@ -201,6 +201,21 @@ public class PlayTests : GameTest
         Assert.True(Vector3.Dot(weapons[0].GetComponent<Rigidbody>().velocity, Ball.transform.position - weapons[0].transform.position) > 0);
         Scenes.Play(5);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Weapon").Length);
+
+        // a bat lying on the pitch is picked up by the player who runs onto it, and the button swings it
+        KickOff(game);
+        SwitchOffCpu(game);
+        PlayerVariables player = TakeControl(game.teamA, 2);
+        Transform bat = GameObject.FindGameObjectsWithTag("Weapon").Select(w => w.transform)
+            .Where(w => w.parent == null && w.position.x > 0 && w.position.x < 36 && w.position.z > 0 && w.position.z < 70)
+            .OrderBy(w => Vector3.Distance(w.position, player.transform.position)).First();
+        RunTo(player.transform, bat, 0.6f);
+        Assert.True(player.hasWeapon);
+        Assert.Equal(Bone(player, "Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right"), bat.parent);
+        Scenes.Play(0.7f);
+        Press(1, Vector2.zero);
+        Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("BatSwing"));
+
         Scenes.Play(55);
         Assert.Equal(10, GameObject.FindGameObjectsWithTag("Weapon").Length);
     }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's built-in components: renderers and materials, colliders,
 // Rigidbody, CharacterController, Physics casts, Animator, audio, lights, particles, cameras and
-// the old GUI. No rendering, no physics simulation, no animation playback: each keeps what is set
-// on it; Physics casts test rays against the colliders' bounds.
+// the old GUI. No rendering, no physics simulation: each keeps what is set on it; Physics casts test
+// rays against the colliders' bounds. The Animator plays the states, clip ends and events of the
+// controller that the host supplies, nothing more.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -166,18 +167,39 @@ namespace UnityEngine
         }
     }
 
+    // a state of the animator controller: its layer, full path ("Layer.State") and clip length, and
+    // the animation events its clip sends (method name at a time in the clip)
+    public class AnimatorState
+    {
+        public int layer;
+        public string fullPath;
+        public float length;
+        public KeyValuePair<float, string>[] events = new KeyValuePair<float, string>[0];
+    }
+
+    // the animator controller asset, as the host supplies it: the state each trigger leads to, and
+    // each layer's default state
+    public class RuntimeAnimatorController : Object
+    {
+        public Dictionary<string, AnimatorState> triggers = new Dictionary<string, AnimatorState>();
+        public string[] defaultStates = new string[0];
+    }
+
     public struct AnimatorStateInfo
     {
-        internal string state;
-        public bool IsName(string name) { return state == name; }
-        public int fullPathHash { get { return Animator.StringToHash(state ?? string.Empty); } }
+        internal string fullPath;
+        // the short name or the full path
+        public bool IsName(string name) { return fullPath == name || fullPath.Substring(fullPath.IndexOf('.') + 1) == name; }
+        public int fullPathHash { get { return Animator.StringToHash(fullPath); } }
     }
 
     public class Animator : Behaviour
     {
+        public RuntimeAnimatorController runtimeAnimatorController;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<int, string> layerStates = new Dictionary<int, string>();
-        string allLayers;
+        // per layer: the state whose clip plays, and how far it has played; no entry: the default state
+        readonly Dictionary<int, AnimatorState> playing = new Dictionary<int, AnimatorState>();
+        readonly Dictionary<int, float> times = new Dictionary<int, float>();
 
         public static int StringToHash(string name)
         {
@@ -190,12 +212,34 @@ namespace UnityEngine
         }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
-        // a trigger makes its state current on every layer
-        public void SetTrigger(string name) { allLayers = name; layerStates.Clear(); }
-        public void Play(string stateName, int layer) { layerStates[layer] = stateName; }
+        // a trigger starts the clip of the state it leads to, on that state's layer
+        public void SetTrigger(string name)
+        {
+            if (runtimeAnimatorController == null || !runtimeAnimatorController.triggers.TryGetValue(name, out AnimatorState state)) return;
+            playing[state.layer] = state;
+            times[state.layer] = 0;
+        }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            return new AnimatorStateInfo { state = layerStates.TryGetValue(layer, out string s) ? s : allLayers };
+            if (playing.TryGetValue(layer, out AnimatorState state)) return new AnimatorStateInfo { fullPath = state.fullPath };
+            string[] defaults = runtimeAnimatorController == null ? new string[0] : runtimeAnimatorController.defaultStates;
+            return new AnimatorStateInfo { fullPath = layer < defaults.Length ? defaults[layer] : string.Empty };
+        }
+        // a frame of the clips: the events passed are sent to the object, and a clip that has ended
+        // gives way to its layer's default state
+        internal void Advance(float dt)
+        {
+            foreach (int layer in playing.Keys.ToArray())
+            {
+                AnimatorState state = playing[layer];
+                float from = times[layer], to = from + dt;
+                times[layer] = to;
+                foreach (KeyValuePair<float, string> e in state.events)
+                {
+                    if (e.Key >= from && e.Key < to) gameObject.SendMessage(e.Value);
+                }
+                if (playing.TryGetValue(layer, out AnimatorState now) && now == state && times[layer] >= state.length) playing.Remove(layer);
+            }
         }
     }
 

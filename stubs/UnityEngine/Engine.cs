@@ -75,6 +75,7 @@ namespace UnityEngine
             }
             if (physics != null) physics();
             foreach (MonoBehaviour b in behaviours) if (Runs(b) && b.started) Call(b, "Update", null);
+            foreach (Animator a in LiveComponents<Animator>().ToArray()) if (a.enabled && !a.destroyed) a.Advance(Time.deltaTime);
             foreach (MonoBehaviour b in behaviours) if (Runs(b) && b.started) Call(b, "OnGUI", null);
             foreach (Coroutine c in coroutines.ToArray())
             {
@@ -323,6 +324,8 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // as Unity serializes no dictionary, each clone keeps its own
+                    if (f.GetValue(from) is IDictionary) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

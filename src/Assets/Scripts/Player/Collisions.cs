@@ -215,7 +215,7 @@ public class Collisions : MonoBehaviour
 		//Players picks the ball up, make the player controlled by the player
 
 			if (this.myTeam.name == "TeamA") {
-				if (myTeam.controllingPlayer != playerVariables.playerInt) {
+				if (!myTeam.prepareForKickOff && myTeam.controllingPlayer != playerVariables.playerInt) {
 					myTeam.StopAutoSwitchCoroutine ();
 					myTeam.switchControllingPlayer (playerVariables.playerInt);
 				}

@@ -56,5 +56,10 @@ public class RagdollController : MonoBehaviour {
         playerOpenToGroundAttack = false;
         animator.enabled = true;
         playerIsDown = false;
+        //the tackle took his AI away: back to it, unless he is under the joystick
+        if (!GetComponent<CharacterControllerLogic>().enabled)
+        {
+            GetComponent<PCThirdPersonController>().enabled = true;
+        }
     }
 }
