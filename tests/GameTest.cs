@@ -63,6 +63,17 @@ public abstract class GameTest : IDisposable
         foreach (PCThirdPersonController ai in game.teamB.playerPCThirdPersonController) ai.enabled = false;
     }
 
+    // the crowd stops throwing, and every weapon is dropped and gone
+    protected static void NoWeapons(GameLogic game)
+    {
+        game.StopAllCoroutines();
+        foreach (SoccerTeam team in new[] { game.teamA, game.teamB })
+        {
+            foreach (PlayerVariables player in team.playerVariables) if (player.hasWeapon) player.collisions.DropObject();
+        }
+        foreach (GameObject weapon in GameObject.FindGameObjectsWithTag("Weapon")) UnityEngine.Object.Destroy(weapon);
+    }
+
     // the player picks one of his team, as TouchControl switches: no automatic switch for a while
     protected static PlayerVariables TakeControl(SoccerTeam team, int player)
     {

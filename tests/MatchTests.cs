@@ -218,6 +218,7 @@ public class MatchTests : GameTest
         GameLogic game = StartMatch();
         KickOff(game);
         SwitchOffCpu(game);
+        NoWeapons(game);
         LooseBall();
         SoccerTeam team = game.teamA;
         PlayerVariables player = TakeControl(team, 2);
@@ -245,7 +246,7 @@ public class MatchTests : GameTest
         Scenes.Play(0.7f);
         Press(1, Vector2.zero);
         Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("BatSwing"));
-        player.collisions.DropObject();
+        NoWeapons(game);
         Scenes.Play(1);
 
         // he walks onto a downed opponent and stomps him: each time the foot lands costs health

@@ -22,7 +22,7 @@ public class PlayTests : GameTest
 
         // held deep in attack, near the opponents' goal, the carrier gets the ball back whenever he lets it go
         bool released = false;
-        for (int i = 0; i < 600 && !(released && cpu.bestSupportSpot); i++)
+        for (int i = 0; i < 600 && !(released && cpu.bestSupportSpot && cpu.supportingPlayer != null); i++)
         {
             carrier.transform.position = new Vector3(12, 0, 9);
             if (Ball.myOwner != carrier.transform)
@@ -35,7 +35,6 @@ public class PlayTests : GameTest
         }
         Assert.True(released);
         Assert.NotNull(cpu.bestSupportSpot);
-        Scenes.Play(1.1f);
         Assert.NotNull(cpu.supportingPlayer);
 
         GoalKeeperController keeper = Find<GoalKeeperController>("KeeperA");
@@ -50,6 +49,7 @@ public class PlayTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
+        NoWeapons(game);
         LooseBall();
         SoccerTeam cpu = game.teamB;
         PlayerVariables carrier = game.teamA.playerVariables[2];
@@ -98,6 +98,7 @@ public class PlayTests : GameTest
         GameLogic game = StartMatch();
         KickOff(game);
         SwitchOffCpu(game);
+        NoWeapons(game);
         LooseBall();
         PlayerVariables holder = game.teamB.playerVariables[1], hitter = TakeControl(game.teamA, 2);
 
@@ -206,12 +207,17 @@ public class PlayTests : GameTest
         KickOff(game);
         SwitchOffCpu(game);
         PlayerVariables player = TakeControl(game.teamA, 2);
-        Transform bat = GameObject.FindGameObjectsWithTag("Weapon").Select(w => w.transform)
-            .Where(w => w.parent == null && w.position.x > 0 && w.position.x < 36 && w.position.z > 0 && w.position.z < 70)
-            .OrderBy(w => Vector3.Distance(w.position, player.transform.position)).First();
+        Transform bat = null;
+        for (int i = 0; i < 30 * 12 && bat == null; i++)
+        {
+            Scenes.Frame();
+            bat = GameObject.FindGameObjectsWithTag("Weapon").Select(w => w.transform).FirstOrDefault(w => w.parent == null && w.position.y < 0.5f
+                && w.position.x > 0 && w.position.x < 36 && w.position.z > 0 && w.position.z < 70 && w.GetComponent<Rigidbody>().velocity.magnitude < 0.5f);
+        }
         RunTo(player.transform, bat, 0.6f);
         Assert.True(player.hasWeapon);
-        Assert.Equal(Bone(player, "Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right"), bat.parent);
+        Assert.Equal("Weapon", player.collisions.objectHeld.tag);
+        Assert.Equal(Bone(player, "Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right"), player.collisions.objectHeld.parent);
         Scenes.Play(0.7f);
         Press(1, Vector2.zero);
         Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("BatSwing"));
