@@ -56,11 +56,11 @@ public abstract class GameTest : IDisposable
         Assert.True(game.isGameInPlay);
     }
 
-    // the CPU's decisions stop and its players stand still
-    protected static void SwitchOffCpu(GameLogic game)
+    // the team's decisions stop and its players stand still, but for one under the joystick
+    protected static void StandStill(SoccerTeam team)
     {
-        game.teamB.StopAllCoroutines();
-        foreach (PCThirdPersonController ai in game.teamB.playerPCThirdPersonController) ai.enabled = false;
+        team.StopAllCoroutines();
+        foreach (PCThirdPersonController ai in team.playerPCThirdPersonController) ai.enabled = false;
     }
 
     // the crowd stops throwing, and every weapon is dropped and gone

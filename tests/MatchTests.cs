@@ -109,7 +109,7 @@ public class MatchTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         // the player whose place is behind the centre spot runs onto the ball and into the CPU's goal with it
         Transform scorer = TakeControl(game.teamA, 4).transform;
         LooseBall();
@@ -136,7 +136,7 @@ public class MatchTests : GameTest
 
         // the ball rolls into the player's own goal while his player stands beyond the centre spot,
         // who walks over the ball on his way back to his place
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         Transform back = TakeControl(game.teamA, 4).transform;
         for (int i = 0; i < 30 * 10 && Vector3.Distance(back.position, new Vector3(12, 0, 33)) > 0.3f; i++)
         {
@@ -159,7 +159,7 @@ public class MatchTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         SoccerTeam team = game.teamA;
         PlayerVariables player = TakeControl(team, 2);
         TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
@@ -217,7 +217,7 @@ public class MatchTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         NoWeapons(game);
         LooseBall();
         SoccerTeam team = game.teamA;
@@ -276,7 +276,7 @@ public class MatchTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         LooseBall();
         SoccerTeam team = game.teamA;
         int tapped = team.controllingPlayer == 3 ? 2 : 3;

@@ -20,16 +20,17 @@ public class PlayTests : GameTest
         for (int i = 0; i < 300 && cpu.playerPCThirdPersonController[3].targetPoint != cpu.targetGoal; i++) Scenes.Frame();
         Assert.Equal(cpu.targetGoal, cpu.playerPCThirdPersonController[3].targetPoint);
 
-        // held deep in attack, near the opponents' goal, the carrier gets the ball back whenever he lets it go
+        // held deep in attack, near the opponents' goal, the CPU's controlling player gets the ball back whenever he lets it go
         bool released = false;
         for (int i = 0; i < 600 && !(released && cpu.bestSupportSpot && cpu.supportingPlayer != null); i++)
         {
-            carrier.transform.position = new Vector3(12, 0, 9);
-            if (Ball.myOwner != carrier.transform)
+            Transform holder = cpu.players[cpu.controllingPlayer ?? 3];
+            holder.position = new Vector3(12, 0, 9);
+            if (Ball.myOwner != holder)
             {
-                released |= Ball.previousBallOwner == carrier.transform;
+                released |= Ball.myOwner == null && Ball.previousBallOwner == holder;
                 LooseBall();
-                carrier.collisions.PickUpBall();
+                holder.GetComponent<Collisions>().PickUpBall();
             }
             Scenes.Frame();
         }
@@ -73,7 +74,7 @@ public class PlayTests : GameTest
         bool chased = false;
         for (int i = 0; i < 300 && !chased; i++)
         {
-            int near = Enumerable.Range(1, 4).First(j => !cpu.playerVariables[j].playerIsPaused);
+            int near = Enumerable.Range(1, 4).First(j => !cpu.playerVariables[j].playerIsPaused && cpu.playerPCThirdPersonController[j].enabled);
             downed.transform.position = cpu.players[near].position + new Vector3(3, 0, 0);
             Scenes.Frame();
             chased = cpu.playerPCThirdPersonController.Any(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
@@ -97,7 +98,7 @@ public class PlayTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         NoWeapons(game);
         LooseBall();
         PlayerVariables holder = game.teamB.playerVariables[1], hitter = TakeControl(game.teamA, 2);
@@ -145,7 +146,7 @@ public class PlayTests : GameTest
     {
         GameLogic game = StartMatch();
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         PlayerVariables tackler = game.teamA.playerVariables[1], tackled = game.teamB.playerVariables[1];
         tackler.GetComponent<Animator>().SetTrigger("Tackle");
         int health = tackled.playerHealth;
@@ -205,7 +206,7 @@ public class PlayTests : GameTest
 
         // a bat lying on the pitch is picked up by the player who runs onto it, and the button swings it
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         PlayerVariables player = TakeControl(game.teamA, 2);
         Transform bat = null;
         for (int i = 0; i < 30 * 12 && bat == null; i++)
@@ -285,7 +286,7 @@ public class PlayTests : GameTest
         Assert.True(game.shareReplayObject.activeSelf);
 
         KickOff(game);
-        SwitchOffCpu(game);
+        StandStill(game.teamB);
         LooseBall();
         Ball.thisRigidbody.isKinematic = true;
         Ball.transform.position = new Vector3(40, 0.3f, 80);
