@@ -19,18 +19,23 @@ public static class Program
 
     static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
+    // the joystick pushed towards a point, as seen from the match camera
+    public static void Steer(Transform player, Vector3 target)
+    {
+        Vector3 way = Quaternion.Inverse(Camera.main.transform.rotation) * (target - player.position);
+        Vector3 stick = new Vector3(way.x, way.z, 0).normalized;
+        Camera.main.GetComponent<TouchInputHolder>().joystickInput = new Vector2(stick.x, stick.y);
+    }
+
     // as a player would: when his team must take the ball to kick off, walk the controlled player onto it
     public static void TakeKickOff(GameLogic game)
     {
-        TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
-        touch.joystickInput = Vector2.zero;
+        Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;
         if (game.gamePaused) return;
         BallBehavior ball = GameObject.FindWithTag("SoccerBall").GetComponent<BallBehavior>();
         SoccerTeam team = game.teamA;
         if (!game.teamB.prepareForKickOff || team.prepareForKickOff || ball.myOwner || team.controllingPlayer == null) return;
-        Vector3 way = Quaternion.Inverse(Camera.main.transform.rotation) * (ball.transform.position - team.players[(int)team.controllingPlayer].position);
-        Vector3 stick = new Vector3(way.x, way.z, 0).normalized;
-        touch.joystickInput = new Vector2(stick.x, stick.y);
+        Steer(team.players[(int)team.controllingPlayer], ball.transform.position);
     }
 
     public static int Main()

@@ -83,14 +83,6 @@ public abstract class GameTest : IDisposable
         return team.playerVariables[player];
     }
 
-    // the joystick towards a point, as seen from the match camera
-    protected static void Steer(Transform player, Vector3 target)
-    {
-        Vector3 way = Quaternion.Inverse(Camera.main.transform.rotation) * (target - player.position);
-        Vector3 stick = new Vector3(way.x, way.z, 0).normalized;
-        Camera.main.GetComponent<TouchInputHolder>().joystickInput = new Vector2(stick.x, stick.y);
-    }
-
     // the controlled player runs by the joystick until he is that close to the target
     protected static void RunTo(Transform player, Transform target, float within)
     {
@@ -99,11 +91,19 @@ public abstract class GameTest : IDisposable
             Vector3 way = target.position - player.position;
             way.y = 0;
             if (way.magnitude <= within) break;
-            Steer(player, target.position);
+            Program.Steer(player, target.position);
             Scenes.Frame();
         }
         Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;
         Scenes.Frame();
+    }
+
+    // Escape pressed for a frame, as on the keyboard or the phone's back button
+    protected static void PressEscape()
+    {
+        Input.Press("Escape");
+        Scenes.Frame();
+        Input.Release("Escape");
     }
 
     // the button held for some frames with the joystick pushed, then let go

@@ -115,7 +115,7 @@ public class MatchTests : GameTest
         LooseBall();
         for (int i = 0; i < 30 * 30 && game.teamAScore == 0; i++)
         {
-            Steer(scorer, Ball.myOwner == scorer ? new Vector3(12, 0, 64) : Ball.transform.position);
+            Program.Steer(scorer, Ball.myOwner == scorer ? new Vector3(12, 0, 64) : Ball.transform.position);
             Scenes.Frame();
         }
         Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;
@@ -140,7 +140,7 @@ public class MatchTests : GameTest
         Transform back = TakeControl(game.teamA, 4).transform;
         for (int i = 0; i < 30 * 10 && Vector3.Distance(back.position, new Vector3(12, 0, 33)) > 0.3f; i++)
         {
-            Steer(back, new Vector3(12, 0, 33));
+            Program.Steer(back, new Vector3(12, 0, 33));
             Scenes.Frame();
         }
         Camera.main.GetComponent<TouchInputHolder>().joystickInput = Vector2.zero;

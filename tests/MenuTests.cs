@@ -34,9 +34,7 @@ public class MenuTests : GameTest
         menu.LoadTeamSelection();
         Assert.True(Shown("TeamSelectionScreen"));
         Assert.False(Shown("MainMenuScreen"));
-        Input.Press("Escape");
-        Scenes.Frame();
-        Input.Release("Escape");
+        PressEscape();
         Assert.True(Shown("MainMenuScreen"));
 
         menu.LoadOptions();
@@ -106,9 +104,7 @@ public class MenuTests : GameTest
         PlayBtn menu = StartGame();
         menu.LoadTeamSelection();
         Find<TeamSelection>("TeamSelectionScreen").PrevTeam();
-        Input.Press("Escape");
-        Scenes.Frame();
-        Input.Release("Escape");
+        PressEscape();
         menu.LoadTeamSelection();
         Assert.Equal("Warriors", Text("TeamLabel"));
         menu.StartQuickMatch();
@@ -210,9 +206,7 @@ public class MenuTests : GameTest
         BuyFullVersion();
         menu.LoadEditor();
         Find<EditorLogic>("EditorScreen").PrevTeam();
-        Input.Press("Escape");
-        Scenes.Frame();
-        Input.Release("Escape");
+        PressEscape();
         menu.LoadEditor();
         Assert.Equal("Warriors", Text("TeamNameInput"));
         Find<UIInput>("TeamNameInput").value = "Wolves";

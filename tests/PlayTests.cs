@@ -233,9 +233,7 @@ public class PlayTests : GameTest
         GameLogic game = StartMatch();
         Scenes.Frame();
         TouchInputHolder touch = Camera.main.GetComponent<TouchInputHolder>();
-        Input.Press("Escape");
-        Scenes.Frame();
-        Input.Release("Escape");
+        PressEscape();
         Assert.True(game.gamePaused);
         Assert.Equal(0, Time.timeScale);
         Assert.True(AudioListener.pause);

@@ -324,9 +324,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    object value = f.GetValue(from);
                     // as Unity serializes no dictionary, each clone keeps its own
-                    if (f.GetValue(from) is IDictionary) continue;
-                    f.SetValue(to, Remap(f.GetValue(from), map));
+                    if (value is IDictionary) continue;
+                    f.SetValue(to, Remap(value, map));
                 }
             }
         }
