@@ -184,8 +184,8 @@ public static class Scenes
         teamA.targetGoal = Goal("GoalB", "TeamB", 63).transform;
         teamB.targetGoal = Goal("GoalA", "TeamA", -4).transform;
         GameObject stands = Child(null, "Stands");
-        foreach (Vector3[] box in new[] { new[] { new Vector3(12, 10, -14), new Vector3(60, 20, 20) }, new[] { new Vector3(12, 10, 84), new Vector3(60, 20, 20) },
-            new[] { new Vector3(-26, 10, 35), new Vector3(40, 20, 140) }, new[] { new Vector3(54, 10, 35), new Vector3(40, 20, 140) } })
+        foreach (Vector3[] box in new[] { new[] { new Vector3(12, 30, -14), new Vector3(60, 60, 20) }, new[] { new Vector3(12, 30, 84), new Vector3(60, 60, 20) },
+            new[] { new Vector3(-26, 30, 35), new Vector3(40, 60, 140) }, new[] { new Vector3(54, 30, 35), new Vector3(40, 60, 140) } })
         {
             BoxCollider stand = At(Child(stands, "Stand"), box[0].x, box[0].y, box[0].z).AddComponent<BoxCollider>();
             stand.size = box[1];
@@ -299,6 +299,8 @@ public static class Scenes
         State("BreakAnimation", "Base Layer.BreakAnimation", 0.2f);
         State("Cheer", "Base Layer.Cheer", 5);
         State("Sad", "Base Layer.Sad", 5);
+        // the tackle's curve slides the tackler on 6 m over the clip's first 1.2 s
+        controller.triggers["Tackle"].curves["Movement"] = t => Mathf.Clamp01(1 - t / 1.2f);
         return controller;
     }
 
@@ -374,8 +376,8 @@ public static class Scenes
         });
     }
 
-    // as the punch and bat swing clips move it: the right hand at head height in front while the arm
-    // layer plays Arms.Punch or Arms.BatSwing, else at rest
+    // as the punch and bat swing clips move it: while the arm layer plays Arms.Punch or Arms.BatSwing,
+    // the right hand goes out at head height from the body to 1.5 m in front and back over the clip, else it is at rest
     static void SwingRightHands()
     {
         foreach (Animator animator in Object.FindObjectsOfType<Animator>())
@@ -384,7 +386,8 @@ public static class Scenes
             if (hand == null || !animator.enabled) continue;
             AnimatorStateInfo arms = animator.GetCurrentAnimatorStateInfo(1);
             bool swinging = arms.IsName("Arms.Punch") || arms.IsName("Arms.BatSwing");
-            hand.position = animator.transform.TransformPoint(swinging ? new Vector3(0, 1.7f, 0.8f) : new Vector3(0.4f, 1.2f, 0.3f));
+            float reach = 0.2f + 1.3f * (1 - Mathf.Abs(2 * arms.normalizedTime - 1));
+            hand.position = animator.transform.TransformPoint(swinging ? new Vector3(0, 1.7f, reach) : new Vector3(0.4f, 1.2f, 0.3f));
         }
     }
 
@@ -393,7 +396,7 @@ public static class Scenes
         for (float t = 0; t < seconds; t += FrameTime) Frame();
     }
 
-    // loose bodies fly and fall onto the pitch
+    // loose bodies fly, bounce off the walls and fall onto the pitch
     static void Move(float dt)
     {
         foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
@@ -402,7 +405,10 @@ public static class Scenes
             body.velocity += body.force / body.mass * 0.02f;
             body.force = Vector3.zero;
             if (body.useGravity) body.velocity += new Vector3(0, -9.81f * dt, 0);
-            Vector3 position = body.transform.position + body.velocity * dt;
+            Collider shape = body.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+            Vector3 stopped = Vector3.zero;
+            Vector3 position = body.transform.position + (shape ? Physics.WallMotion(shape.bounds, body.velocity * dt, out stopped) : body.velocity * dt);
+            body.velocity = Vector3.Scale(body.velocity, new Vector3(stopped.x > 0 ? -0.5f : 1, stopped.y > 0 ? -0.5f : 1, stopped.z > 0 ? -0.5f : 1));
             if (position.y < 0.3f)
             {
                 position.y = 0.3f;

@@ -64,14 +64,20 @@ public class MatchTests : GameTest
         GameLogic game = Camera.main.GetComponent<GameLogic>();
         Assert.Equal("2:00", Text("Timer"));
 
+        // how far the ball goes past the stands' inner faces (x -6..34, z -4..74) while the CPU passes and shoots
+        Transform ball = Ball.transform;
+        float pastStands = 0;
         string output = Output(() =>
         {
             for (int i = 0; i < 30 * 240 && !game.continueBtn.activeSelf; i++)
             {
                 Program.TakeKickOff(game);
                 Scenes.Frame();
+                pastStands = new[] { pastStands, -6 - ball.position.x, ball.position.x - 34, -4 - ball.position.z, ball.position.z - 74 }.Max();
             }
         });
+        // a held ball pokes into a stand by at most its catch reach
+        Assert.True(pastStands < 1.3f);
         Assert.True(game.continueBtn.activeSelf);
         Assert.Equal("0:00", game.timerLabel.text);
         Assert.False(game.timerLabel.gameObject.activeSelf);
@@ -213,6 +219,41 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void StandsTurnTheBallBackAndStopThePlayer()
+    {
+        GameLogic game = StartMatch();
+        KickOff(game);
+        StandStill(game.teamB);
+        NoWeapons(game);
+        LooseBall();
+        PlayerVariables player = TakeControl(game.teamA, 2);
+        player.transform.position = new Vector3(4, 0, 30);
+        Ball.transform.position = player.transform.position + new Vector3(0, 0.3f, 0);
+        Scenes.Play(0.7f);
+        Assert.Equal(player.transform, Ball.myOwner);
+
+        // a kick held towards the left stand comes back off it
+        Program.Steer(player.transform, new Vector3(-30, 0, 30));
+        Press(20, Camera.main.GetComponent<TouchInputHolder>().joystickInput);
+        float nearest = 99;
+        for (int i = 0; i < 60; i++)
+        {
+            Scenes.Frame();
+            nearest = System.Math.Min(nearest, Ball.transform.position.x);
+        }
+        Assert.InRange(nearest, -6, -5);
+        Assert.True(Ball.transform.position.x > nearest + 2);
+
+        // walked into the stand, he stops at its face
+        for (int i = 0; i < 60; i++)
+        {
+            Program.Steer(player.transform, new Vector3(-30, 0, 30));
+            Scenes.Frame();
+        }
+        Assert.InRange(player.transform.position.x, -5.6f, -5.4f);
+    }
+
+    [Fact]
     public void ButtonWithoutTheBallPunchesTacklesSwingsAndStomps()
     {
         GameLogic game = StartMatch();
@@ -222,6 +263,7 @@ public class MatchTests : GameTest
         LooseBall();
         SoccerTeam team = game.teamA;
         PlayerVariables player = TakeControl(team, 2);
+        StandStill(team);
         Animator animator = player.GetComponent<Animator>();
 
         Press(1, Vector2.zero);
@@ -229,10 +271,17 @@ public class MatchTests : GameTest
         Scenes.Play(0.8f);
         Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("Arms.Idle"));
 
-        Press(6, new Vector2(1, 0));
+        // running at an opponent 6 m away: the tackle's clip slides him on after the button is let go, and knocks the opponent down
+        PlayerVariables opponent = game.teamB.playerVariables[1];
+        opponent.transform.position = player.transform.position + new Vector3(0, 0, 6);
+        Program.Steer(player.transform, opponent.transform.position);
+        Press(6, Camera.main.GetComponent<TouchInputHolder>().joystickInput);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Tackle"));
         Assert.True(player.playerIsPaused);
+        Vector3 slideFrom = player.transform.position;
         Scenes.Play(2.5f);
+        Assert.True(Vector3.Distance(slideFrom, player.transform.position) > 4);
+        Assert.True(opponent.ragdollController.enableRagdoll);
         // the tackle is over: who touches him now stays on his feet
         PlayerVariables touching = game.teamB.playerVariables[2];
         touching.transform.position = player.transform.position + new Vector3(1, 0, 0);
@@ -240,7 +289,7 @@ public class MatchTests : GameTest
         Assert.False(touching.ragdollController.enableRagdoll);
 
         GameObject bat = Object.Instantiate(game.weapons[0]);
-        bat.transform.position = player.transform.position + new Vector3(0, 0.3f, -3);
+        bat.transform.position = player.transform.position + new Vector3(4, 0.3f, 0);
         RunTo(player.transform, bat.transform, 0.6f);
         Assert.True(player.hasWeapon);
         Scenes.Play(0.7f);

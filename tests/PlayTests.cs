@@ -53,20 +53,22 @@ public class PlayTests : GameTest
         NoWeapons(game);
         LooseBall();
         SoccerTeam cpu = game.teamB;
-        PlayerVariables carrier = game.teamA.playerVariables[2];
-        carrier.collisions.PickUpBall();
-        Scenes.Play(0.3f);
-        // the carrier stays in the way of the CPU's controlling player
-        bool attacked = false;
-        for (int i = 0; i < 240 && !attacked; i++)
+        // a team-A player takes the ball in front of the CPU's controlling player and stands still: the punch lands
+        PlayerVariables carrier = TakeControl(game.teamA, 2);
+        Ball.transform.position = carrier.transform.position + new Vector3(0, 0.3f, 0);
+        for (int i = 0; i < 150 && (cpu.controllingPlayer == null || !cpu.playerPCThirdPersonController[(int)cpu.controllingPlayer].chasingPlayer); i++) Scenes.Frame();
+        Transform attacker = cpu.players[(int)cpu.controllingPlayer];
+        carrier.transform.position = attacker.position + new Vector3(0, 0, 1.4f);
+        Animator struck = carrier.GetComponent<Animator>();
+        bool punched = false;
+        for (int i = 0; i < 150 && !struck.GetCurrentAnimatorStateInfo(1).IsName("HitByPunch") && !struck.GetCurrentAnimatorStateInfo(0).IsName("MaleArm|Punched"); i++)
         {
-            Transform attacker = cpu.players[(int)cpu.controllingPlayer];
-            carrier.transform.position = attacker.position + attacker.forward;
             Scenes.Frame();
-            Animator animator = attacker.GetComponent<Animator>();
-            attacked = animator.GetCurrentAnimatorStateInfo(1).IsName("Punch") || animator.GetCurrentAnimatorStateInfo(0).IsName("Tackle");
+            punched |= attacker.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("Punch");
         }
-        Assert.True(attacked);
+        Assert.True(punched);
+        Assert.True(struck.GetCurrentAnimatorStateInfo(1).IsName("HitByPunch") || struck.GetCurrentAnimatorStateInfo(0).IsName("MaleArm|Punched"));
+        Assert.True(carrier.blood.isPlaying);
 
         PlayerVariables downed = game.teamA.playerVariables[3];
         downed.ragdollController.enableRagdoll = true;

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's built-in components: renderers and materials, colliders,
 // Rigidbody, CharacterController, Physics casts, Animator, audio, lights, particles, cameras and
 // the old GUI. No rendering, no physics simulation: each keeps what is set on it; Physics casts test
-// rays against the colliders' bounds. The Animator plays the states, clip ends and events of the
-// controller that the host supplies, nothing more.
+// rays against the colliders' bounds, and solid colliders with no Rigidbody are walls that end a move.
+// The Animator plays the states, clip ends, events and curves of the controller that the host
+// supplies, nothing more.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,11 +78,13 @@ namespace UnityEngine
         public float radius = 0.5f, height = 2;
         public Vector3 velocity { get; private set; }
         protected override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
+        // the move ends at the face of a wall
         public CollisionFlags Move(Vector3 motion)
         {
+            motion = Physics.WallMotion(bounds, motion, out Vector3 stopped);
             transform.position += motion;
             velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-            return CollisionFlags.None;
+            return stopped == Vector3.zero ? CollisionFlags.None : CollisionFlags.Sides;
         }
     }
 
@@ -161,6 +164,48 @@ namespace UnityEngine
             }
             return hit.collider != null;
         }
+        // solid colliders that no Rigidbody carries (the stands) are walls: a box of these bounds moved
+        // by motion stops a millimetre short of the face of a wall it would enter, axis by axis. A box
+        // partly in a wall is first pushed out sideways by the shortest way, as Unity's physics does; a
+        // wall it is wholly inside does not stop it. Gives the motion made, and stopped: 1 on each axis a wall stopped
+        public static Vector3 WallMotion(Bounds bounds, Vector3 motion, out Vector3 stopped)
+        {
+            Bounds[] walls = Engine.LiveComponents<Collider>().Where(c => c.enabled && !c.isTrigger && !Carried(c)).Select(c => c.bounds).Where(w => !Contains(w, bounds)).ToArray();
+            Vector3 made = Vector3.zero;
+            stopped = Vector3.zero;
+            foreach (Bounds wall in walls.Where(w => Overlap(w, bounds)))
+            {
+                // how far the box must go that way to be out of the wall
+                float Depth(Vector3 dir) { return Vector3.Dot(wall.center - bounds.center - made, dir) + Vector3.Dot(wall.extents + bounds.extents, Renderer.Abs(dir)); }
+                Vector3 way = new[] { Vector3.right, -Vector3.right, Vector3.forward, -Vector3.forward }.OrderBy(Depth).First();
+                made += way * (Depth(way) + 0.001f);
+            }
+            foreach (Vector3 axis in new[] { Vector3.right, Vector3.up, Vector3.forward })
+            {
+                float step = Vector3.Dot(motion, axis);
+                foreach (Bounds wall in walls)
+                {
+                    if (!Overlap(wall, new Bounds(bounds.center + made + axis * step, bounds.size))) continue;
+                    step = step > 0 ? Vector3.Dot(wall.min - bounds.max - made, axis) - 0.001f : Vector3.Dot(wall.max - bounds.min - made, axis) + 0.001f;
+                    stopped += axis;
+                }
+                made += axis * step;
+            }
+            return made;
+        }
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y && a.min.z < b.max.z && a.max.z > b.min.z;
+        }
+        static bool Contains(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.min.x && b.max.x <= a.max.x && a.min.y <= b.min.y && b.max.y <= a.max.y && a.min.z <= b.min.z && b.max.z <= a.max.z;
+        }
+        static bool Carried(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() != null) return true;
+            return false;
+        }
         static bool Inside(Bounds b, Vector3 p)
         {
             return p.x > b.min.x && p.x < b.max.x && p.y > b.min.y && p.y < b.max.y && p.z > b.min.z && p.z < b.max.z;
@@ -168,13 +213,15 @@ namespace UnityEngine
     }
 
     // a state of the animator controller: its layer, full path ("Layer.State") and clip length, and
-    // the animation events its clip sends (method name at a time in the clip)
+    // the animation events its clip sends (method name at a time in the clip) and the floats its
+    // clip's curves drive (value at a time in the clip)
     public class AnimatorState
     {
         public int layer;
         public string fullPath;
         public float length;
         public KeyValuePair<float, string>[] events = new KeyValuePair<float, string>[0];
+        public Dictionary<string, Func<float, float>> curves = new Dictionary<string, Func<float, float>>();
     }
 
     // the animator controller asset, as the host supplies it: the state each trigger leads to, and
@@ -188,6 +235,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string fullPath;
+        public float normalizedTime;
         // the short name or the full path
         public bool IsName(string name) { return fullPath == name || fullPath.Substring(fullPath.IndexOf('.') + 1) == name; }
         public int fullPathHash { get { return Animator.StringToHash(fullPath); } }
@@ -211,7 +259,12 @@ namespace UnityEngine
             }
         }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
+        // a float that a playing clip's curve drives reads that curve
+        public float GetFloat(string name)
+        {
+            foreach (int layer in playing.Keys) if (playing[layer].curves.TryGetValue(name, out Func<float, float> curve)) return curve(times[layer]);
+            return floats.TryGetValue(name, out float v) ? v : 0;
+        }
         // a trigger starts the clip of the state it leads to, on that state's layer
         public void SetTrigger(string name)
         {
@@ -221,7 +274,7 @@ namespace UnityEngine
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            if (playing.TryGetValue(layer, out AnimatorState state)) return new AnimatorStateInfo { fullPath = state.fullPath };
+            if (playing.TryGetValue(layer, out AnimatorState state)) return new AnimatorStateInfo { fullPath = state.fullPath, normalizedTime = times[layer] / state.length };
             string[] defaults = runtimeAnimatorController == null ? new string[0] : runtimeAnimatorController.defaultStates;
             return new AnimatorStateInfo { fullPath = layer < defaults.Length ? defaults[layer] : string.Empty };
         }
