@@ -244,13 +244,24 @@ public class MatchTests : GameTest
         Assert.InRange(nearest, -6, -5);
         Assert.True(Ball.transform.position.x > nearest + 2);
 
-        // walked into the stand, he stops at its face
+        // up again after the ball came back at him, he catches it at the corner of his reach and walks it into
+        // the stand: he stops at its face, holding the ball wholly inside it; kicked there, the ball comes back
+        while (!player.playerIsLive || player.playerIsPaused) Scenes.Frame();
+        player.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 1));
+        Ball.transform.position = player.transform.position + new Vector3(0.75f, 0.3f, 0.75f);
+        Ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Scenes.Play(0.7f);
+        Assert.Equal(player.transform, Ball.myOwner);
         for (int i = 0; i < 60; i++)
         {
             Program.Steer(player.transform, new Vector3(-30, 0, 30));
             Scenes.Frame();
         }
         Assert.InRange(player.transform.position.x, -5.6f, -5.4f);
+        Assert.True(Ball.transform.position.x < -6.3f);
+        Press(20, Camera.main.GetComponent<TouchInputHolder>().joystickInput);
+        Scenes.Play(2);
+        Assert.InRange(Ball.transform.position.x, -6, 34);
     }
 
     [Fact]

@@ -166,19 +166,18 @@ namespace UnityEngine
         }
         // solid colliders that no Rigidbody carries (the stands) are walls: a box of these bounds moved
         // by motion stops a millimetre short of the face of a wall it would enter, axis by axis. A box
-        // partly in a wall is first pushed out sideways by the shortest way, as Unity's physics does; a
-        // wall it is wholly inside does not stop it. Gives the motion made, and stopped: 1 on each axis a wall stopped
+        // in a wall is first pushed out sideways by the shortest way, as Unity's physics does; a wall it is
+        // wholly inside and more than 2 m from leaving does not stop it (the crowd bats thrown from inside
+        // the left stand), while a ball let go just inside a face is pushed out by it. Gives the motion made, and stopped: 1 on each axis a wall stopped
         public static Vector3 WallMotion(Bounds bounds, Vector3 motion, out Vector3 stopped)
         {
-            Bounds[] walls = Engine.LiveComponents<Collider>().Where(c => c.enabled && !c.isTrigger && !Carried(c)).Select(c => c.bounds).Where(w => !Contains(w, bounds)).ToArray();
+            Bounds[] walls = Engine.LiveComponents<Collider>().Where(c => c.enabled && !c.isTrigger && !Carried(c)).Select(c => c.bounds).Where(w => !Contains(w, bounds) || Out(w, bounds).magnitude < 2).ToArray();
             Vector3 made = Vector3.zero;
             stopped = Vector3.zero;
-            foreach (Bounds wall in walls.Where(w => Overlap(w, bounds)))
+            // out of one wall may be into another where they meet: again, until it is in none
+            for (int pass = 0; pass < walls.Length; pass++)
             {
-                // how far the box must go that way to be out of the wall
-                float Depth(Vector3 dir) { return Vector3.Dot(wall.center - bounds.center - made, dir) + Vector3.Dot(wall.extents + bounds.extents, Renderer.Abs(dir)); }
-                Vector3 way = new[] { Vector3.right, -Vector3.right, Vector3.forward, -Vector3.forward }.OrderBy(Depth).First();
-                made += way * (Depth(way) + 0.001f);
+                foreach (Bounds wall in walls.Where(w => Overlap(w, new Bounds(bounds.center + made, bounds.size)))) made += Out(wall, new Bounds(bounds.center + made, bounds.size));
             }
             foreach (Vector3 axis in new[] { Vector3.right, Vector3.up, Vector3.forward })
             {
@@ -192,6 +191,13 @@ namespace UnityEngine
                 made += axis * step;
             }
             return made;
+        }
+        // the shortest sideways move that takes the box out of the wall
+        static Vector3 Out(Bounds wall, Bounds box)
+        {
+            float Depth(Vector3 dir) { return Vector3.Dot(wall.center - box.center, dir) + Vector3.Dot(wall.extents + box.extents, Renderer.Abs(dir)); }
+            Vector3 way = new[] { Vector3.right, -Vector3.right, Vector3.forward, -Vector3.forward }.OrderBy(Depth).First();
+            return way * (Depth(way) + 0.001f);
         }
         static bool Overlap(Bounds a, Bounds b)
         {
