@@ -168,7 +168,8 @@ namespace UnityEngine
         // by motion stops a millimetre short of the face of a wall it would enter, axis by axis. A box
         // in a wall is first pushed out sideways by the shortest way, as Unity's physics does; a wall it is
         // wholly inside and more than 2 m from leaving does not stop it (the crowd bats thrown from inside
-        // the left stand), while a ball let go just inside a face is pushed out by it. Gives the motion made, and stopped: 1 on each axis a wall stopped
+        // the left stand), while a ball let go just inside a face is pushed out by it. Gives the motion
+        // made, and stopped: 1 on each axis a wall stopped
         public static Vector3 WallMotion(Bounds bounds, Vector3 motion, out Vector3 stopped)
         {
             Bounds[] walls = Engine.LiveComponents<Collider>().Where(c => c.enabled && !c.isTrigger && !Carried(c)).Select(c => c.bounds).Where(w => !Contains(w, bounds) || Out(w, bounds).magnitude < 2).ToArray();
@@ -177,7 +178,11 @@ namespace UnityEngine
             // out of one wall may be into another where they meet: again, until it is in none
             for (int pass = 0; pass < walls.Length; pass++)
             {
-                foreach (Bounds wall in walls.Where(w => Overlap(w, new Bounds(bounds.center + made, bounds.size)))) made += Out(wall, new Bounds(bounds.center + made, bounds.size));
+                foreach (Bounds wall in walls)
+                {
+                    Bounds box = new Bounds(bounds.center + made, bounds.size);
+                    if (Overlap(wall, box)) made += Out(wall, box);
+                }
             }
             foreach (Vector3 axis in new[] { Vector3.right, Vector3.up, Vector3.forward })
             {
