@@ -183,6 +183,9 @@ public static class Scenes
         teamA.hasTheBall = true;
         teamA.targetGoal = Goal("GoalB", "TeamB", 63).transform;
         teamB.targetGoal = Goal("GoalA", "TeamA", -4).transform;
+        // a goal switches off both goals' triggers until the ball is back in play
+        BoxCollider[] goalTriggers = { teamA.targetGoal.GetComponent<BoxCollider>(), teamB.targetGoal.GetComponent<BoxCollider>() };
+        foreach (BoxCollider goal in goalTriggers) goal.GetComponent<GoalTrigger>().hideOnGoal = goalTriggers;
         GameObject stands = Child(null, "Stands");
         foreach (Vector3[] box in new[] { new[] { new Vector3(12, 30, -14), new Vector3(60, 60, 20) }, new[] { new Vector3(12, 30, 84), new Vector3(60, 60, 20) },
             new[] { new Vector3(-26, 30, 35), new Vector3(40, 60, 140) }, new[] { new Vector3(54, 30, 35), new Vector3(40, 60, 140) } })
@@ -259,7 +262,6 @@ public static class Scenes
         goal.AddComponent<AudioSource>();
         GoalTrigger trigger = goal.AddComponent<GoalTrigger>();
         trigger.goalTeam = goalTeam;
-        trigger.hideOnGoal = new BoxCollider[0];
         return goal;
     }
 

@@ -133,7 +133,14 @@ public class MatchTests : GameTest
         Assert.All(game.teamA.players.Where(p => p.GetComponent<Animator>().enabled), p => Assert.True(p.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Cheer")));
         Assert.All(game.teamB.players.Where(p => p.GetComponent<Animator>().enabled), p => Assert.True(p.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Sad")));
 
-        Scenes.Play(3.1f);
+        // the ball, let go behind the line, comes back off the stand and through the goal: it counts once
+        LooseBall();
+        Ball.transform.position = new Vector3(12, 0.3f, 65);
+        Ball.thisRigidbody.velocity = new Vector3(0, 5, 20);
+        Scenes.Play(2.8f);
+        Assert.True(Ball.transform.position.z < 64);
+        Assert.Equal("1 : 0", Text("ScoreBoardLabelOne"));
+        Scenes.Play(0.3f);
         Assert.True(Vector3.Distance(new Vector3(12, 0.3f, 29), Ball.transform.position) < 0.01f);
         Assert.True(Ball.thisRigidbody.isKinematic);
         Assert.False(Ball.canMove);
