@@ -253,10 +253,11 @@ public class MatchTests : GameTest
 
         // up again after the ball came back at him, he catches it at the corner of his reach and walks it into
         // the stand: he stops at its face, holding the ball wholly inside it; kicked there, the ball comes back
-        while (!player.playerIsLive || player.playerIsPaused) Scenes.Frame();
+        for (int i = 0; i < 30 * 10 && (!player.playerIsLive || player.playerIsPaused); i++) Scenes.Frame();
+        Assert.True(player.playerIsLive && !player.playerIsPaused);
         player.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 1));
         Ball.transform.position = player.transform.position + new Vector3(0.75f, 0.3f, 0.75f);
-        Ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Ball.thisRigidbody.velocity = Vector3.zero;
         Scenes.Play(0.7f);
         Assert.Equal(player.transform, Ball.myOwner);
         for (int i = 0; i < 60; i++)
