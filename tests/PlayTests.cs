@@ -73,8 +73,9 @@ public class PlayTests : GameTest
         PlayerVariables downed = game.teamA.playerVariables[3];
         downed.ragdollController.enableRagdoll = true;
         downed.ragdollController.timeOnGround = 30;
+        // the CPU looks for downed opponents each second and goes on 8 rolls in 20: 30 s of looks
         bool chased = false;
-        for (int i = 0; i < 300 && !chased; i++)
+        for (int i = 0; i < 900 && !chased; i++)
         {
             int near = Enumerable.Range(1, 4).First(j => !cpu.playerVariables[j].playerIsPaused && cpu.playerPCThirdPersonController[j].enabled);
             downed.transform.position = cpu.players[near].position + new Vector3(3, 0, 0);
