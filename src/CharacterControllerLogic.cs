@@ -150,12 +150,12 @@ public class CharacterControllerLogic : MonoBehaviour
     	currentArmState = animator.GetCurrentAnimatorStateInfo(1);
 
 
-        if (touchInput.GetButton || Input.GetButton("Jump") && currentBaseState.fullPathHash != pickUpState)
+        if ((touchInput.GetButton || Input.GetButton("Jump")) && currentBaseState.fullPathHash != pickUpState)
         {
             heldTime = heldTime + Time.deltaTime;
         }
 
-        if (touchInput.GetButtonUp || Input.GetButtonUp("Jump") && currentBaseState.fullPathHash != pickUpState)
+        if ((touchInput.GetButtonUp || Input.GetButtonUp("Jump")) && currentBaseState.fullPathHash != pickUpState)
         {
             if (ballBehavior.myOwner != thisTransform && !playerVariables.hasWeapon && gameLogic.isGameInPlay)
             {
@@ -231,7 +231,7 @@ public class CharacterControllerLogic : MonoBehaviour
 
         }
 
-        if (touchInput.GetButtonUp || Input.GetButtonUp("Jump") && currentBaseState.fullPathHash != pickUpState)
+        if ((touchInput.GetButtonUp || Input.GetButtonUp("Jump")) && currentBaseState.fullPathHash != pickUpState)
         {
             if (heldTime <= .5) // button press
             {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -22,21 +23,52 @@ public class PlayTests : GameTest
 
         // held deep in attack, near the opponents' goal, the CPU's controlling player gets the ball back whenever he lets it go
         bool released = false;
+        Transform holder = null;
+        void Hold()
+        {
+            holder = cpu.players[cpu.controllingPlayer ?? 3];
+            holder.position = new Vector3(12, 0, 9);
+            if (Ball.myOwner == holder) return;
+            released |= Ball.myOwner == null && Ball.previousBallOwner == holder;
+            LooseBall();
+            holder.GetComponent<Collisions>().PickUpBall();
+        }
         for (int i = 0; i < 600 && !(released && cpu.bestSupportSpot && cpu.supportingPlayer != null); i++)
         {
-            Transform holder = cpu.players[cpu.controllingPlayer ?? 3];
-            holder.position = new Vector3(12, 0, 9);
-            if (Ball.myOwner != holder)
-            {
-                released |= Ball.myOwner == null && Ball.previousBallOwner == holder;
-                LooseBall();
-                holder.GetComponent<Collisions>().PickUpBall();
-            }
+            Hold();
             Scenes.Frame();
         }
         Assert.True(released);
         Assert.NotNull(cpu.bestSupportSpot);
         Assert.NotNull(cpu.supportingPlayer);
+
+        // in time an odd-numbered team mate supports, as well as an even one
+        for (int i = 0; i < 900 && cpu.supportingPlayer % 2 != 1; i++)
+        {
+            Hold();
+            Scenes.Frame();
+        }
+        Assert.Equal(1, cpu.supportingPlayer % 2);
+
+        // a shot: one throw, from the shooter at a point across the goal's mouth
+        string shot = "";
+        for (int i = 0; i < 900 && !shot.Contains("face goal"); i++)
+        {
+            Hold();
+            shot = Output(Scenes.Frame);
+        }
+        Assert.Single(Regex.Matches(shot, "face goal"));
+        Vector3 flight = Ball.thisRigidbody.velocity;
+        Assert.InRange(holder.position.x + flight.x / flight.z * (cpu.targetGoal.position.z - holder.position.z), 3, 21);
+
+        // with no team mate clear to pass to, he keeps the ball: it is not thrown to the team's player 0
+        for (int i = 0; i < 300 && (Ball.myOwner != holder || holder.GetComponent<PlayerVariables>().playerPausedInPlace); i++)
+        {
+            Hold();
+            Scenes.Frame();
+        }
+        cpu.SendMessage("FindPass");
+        Assert.False(holder.GetComponent<PlayerVariables>().playerPausedInPlace);
 
         GoalKeeperController keeper = Find<GoalKeeperController>("KeeperA");
         Vector3 toBall = Ball.transform.position - keeper.transform.position;
@@ -83,6 +115,29 @@ public class PlayTests : GameTest
             chased = cpu.playerPCThirdPersonController.Any(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
         }
         Assert.True(chased);
+
+        // stepping onto a downed opponent, the CPU player stomps him, and each landing of his foot costs health; so again on another
+        // (the others stand still, and the ball is out of reach: a carrier does not stomp)
+        PCThirdPersonController stomper = cpu.playerPCThirdPersonController.First(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
+        Animator feet = stomper.GetComponent<Animator>();
+        cpu.StopAllCoroutines();
+        foreach (PCThirdPersonController ai in cpu.playerPCThirdPersonController) ai.enabled = ai == stomper;
+        LooseBall();
+        Ball.thisRigidbody.isKinematic = true;
+        Ball.transform.position = new Vector3(12, 30, 35);
+        foreach (PlayerVariables onGround in new[] { downed, game.teamA.playerVariables[4] })
+        {
+            onGround.ragdollController.enableRagdoll = true;
+            onGround.ragdollController.timeOnGround = 30;
+            for (int i = 0; i < 300 && !feet.GetCurrentAnimatorStateInfo(0).IsName("GroundAttack"); i++)
+            {
+                stomper.transform.position = onGround.transform.position + new Vector3(0, i % 2 * 5, 0);
+                Scenes.Frame();
+            }
+            int health = onGround.playerHealth;
+            Scenes.Play(5.5f);
+            Assert.InRange(onGround.playerHealth, health - 12, health - 8);
+        }
     }
 
     // the controlled player comes up to the other from his left, face to face, and presses the button

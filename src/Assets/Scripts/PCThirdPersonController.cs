@@ -239,7 +239,7 @@ public class PCThirdPersonController : MonoBehaviour {
             {
                 Debug.Log("face goal and throw at" + DirectionToThrow + " speed is" + ballSpeed);
             }
-            transform.LookAt(DirectionToThrow);
+            transform.LookAt(transform.position + DirectionToThrow);
             ballDir = DirectionToThrow;
             ballDir.y = Mathf.Sin(21 * Mathf.Deg2Rad);
             ballRigidBody.velocity = ballDir * ballSpeed;
@@ -351,6 +351,7 @@ public class PCThirdPersonController : MonoBehaviour {
                 animator.SetTrigger("GroundAttackWithWeapon");
             }
 
+            repeatBloodParticle = RepeatBloodParticle(4.5f);
             StartCoroutine(repeatBloodParticle);
         }
     }

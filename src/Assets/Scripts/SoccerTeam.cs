@@ -484,8 +484,9 @@ public class SoccerTeam : MonoBehaviour
 					isDefending = false;
 					isAttacking = true;
 					attackingFormation();
+				} else {
+					defendingFormation();
 				}
-				defendingFormation();
 			} else {
 				if(!hasTheBall) {
 					isDefending = true;
@@ -499,8 +500,8 @@ public class SoccerTeam : MonoBehaviour
 							playerPCThirdPersonController[(int)supportingPlayer].chasingPlayer = false;
 						}
 					}
+					attackingFormation();
 				}
-				attackingFormation();
 			}
 			yield return new WaitForSeconds(waitTime);
 		}
@@ -725,7 +726,7 @@ public class SoccerTeam : MonoBehaviour
 						float goalWidth = targetGoal.transform.localScale.x*2;
 						//try 3 shots across the goal, with the middle one being down the center
 						for(int i = 0; i < 3; i++) {
-						Vector3 shotDirection = new Vector3(-goalWidth+(goalWidth*i),2,targetGoal.transform.position.z);
+						Vector3 shotDirection = new Vector3(targetGoal.position.x-goalWidth+(goalWidth*i),2,targetGoal.transform.position.z) - new Vector3(playerPositions[(int)controllingPlayer].x, 2, playerPositions[(int)controllingPlayer].z);
 						RaycastHit hitInfo;
 						if(Physics.Raycast(
 							//origin currently 2 units above transform
@@ -740,6 +741,7 @@ public class SoccerTeam : MonoBehaviour
 							//if a player is encountered on the path to goal..cancel shot
 							if(hitInfo.transform.tag != "Player") {
 								playerPCThirdPersonController[(int)controllingPlayer].shoot(shotDirection);
+								break;
 							}
 						}
 						}
@@ -792,7 +794,7 @@ public class SoccerTeam : MonoBehaviour
 								//if the support player is beyond minimum pass distance, pass the ball
 								//there can be no joins on the ball...ex: the controller cant be holding the ball is some way...i forget why, but its important
 								if(distancetoPasser3 >= minimumPassDistance && soccerBall.transform.parent != null) {
-									safePassPlayers[x] = players[i].transform;
+									safePassPlayers[i] = players[i].transform;
 								}
 							}
 						}
@@ -821,7 +823,7 @@ public class SoccerTeam : MonoBehaviour
 		//if the support player is beyond minimum pass distance, pass the ball
 		//there can be no joins on the ball...ex: the controller cant be holding the ball is some way...i forget why, but its important
 		if(distancetoPasser > minimumPassDistance && soccerBall.transform.parent != null) {
-			if(controllingPlayer != null && playerVariables[closestPlayerToGoal].playerIsLive) {
+			if(controllingPlayer != null && safePassPlayers[closestPlayerToGoal] != null && playerVariables[closestPlayerToGoal].playerIsLive) {
 				playerPCThirdPersonController[(int)controllingPlayer].throwBall(players[closestPlayerToGoal]);
 				//make this false, so the bloodsport player doesnt immediately interfere with controls when this kick is taken
 				canPassBall = false; //we dont want the player to think there was more than one opportunity to pass the ball. We exit this function without passing
@@ -1023,7 +1025,7 @@ public class SoccerTeam : MonoBehaviour
 		StopCoroutine("DisableAutoPlayerSwitch");
 	}
 	public void PauseTeam() {
-		for(int i = 0; i < playersOnTeam; i++, i++) {
+		for(int i = 0; i < playersOnTeam; i++) {
 			playerVariables[i].PauseInPlace(6,true);
 			playerVariables[i].PausePlayer(6,true);
 		}
@@ -1031,7 +1033,7 @@ public class SoccerTeam : MonoBehaviour
 	IEnumerator FindSupportPlayer(float waitTime) {
 		while(coroutineLoop) {
 			float supportSqrDistance = Mathf.Infinity;
-			for (int i=0;i<playersOnTeam;i++, i++) {
+			for (int i=0;i<playersOnTeam;i++) {
 				//don't count ragdoll or disabled in the movement script (when knocked over, we dont want the ball selecting them as closest
 				//if the players position is closest...bloodsport would then run to an invisible, knocked over player...game would stop, nothing will happen!!!!
 				if(playerVariables[i].enabled && !ragdollControllers[i].enableRagdoll && !playerVariables[i].playerIsPaused && !playerPCThirdPersonController[i].moveToDownedOpponent) {
