@@ -116,8 +116,8 @@ public class PlayTests : GameTest
         }
         Assert.True(chased);
 
-        // stepping onto a downed opponent, the CPU player stomps him, and each landing of his foot costs health; so again on another
-        // (the others stand still, and the ball is out of reach: a carrier does not stomp)
+        // stepping onto a downed opponent (off and on again until his roll comes up), the CPU player stomps him, and each landing
+        // of his foot costs health; so again on another. The others stand still, and the ball is out of reach: a carrier does not stomp
         PCThirdPersonController stomper = cpu.playerPCThirdPersonController.First(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
         Animator feet = stomper.GetComponent<Animator>();
         cpu.StopAllCoroutines();
