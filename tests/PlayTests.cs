@@ -116,26 +116,28 @@ public class PlayTests : GameTest
         }
         Assert.True(chased);
 
-        // stepping onto a downed opponent (off and on again until his roll comes up), the CPU player stomps him, and each landing
-        // of his foot costs health; so again on another. The others stand still, and the ball is out of reach: a carrier does not stomp
+        // once done with any stomp, stepping onto a downed opponent (off and on again until his roll comes up), the CPU player stomps
+        // him, and each landing of his foot costs health; so again on another. The others stand still, and the ball is out of reach:
+        // a carrier does not stomp
         PCThirdPersonController stomper = cpu.playerPCThirdPersonController.First(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
         Animator feet = stomper.GetComponent<Animator>();
         cpu.StopAllCoroutines();
-        foreach (PCThirdPersonController ai in cpu.playerPCThirdPersonController) ai.enabled = ai == stomper;
+        foreach (PCThirdPersonController ai in cpu.playerPCThirdPersonController.Concat(game.teamA.playerPCThirdPersonController)) ai.enabled = ai == stomper;
         LooseBall();
         Ball.thisRigidbody.isKinematic = true;
         Ball.transform.position = new Vector3(12, 30, 35);
-        foreach (PlayerVariables onGround in new[] { downed, game.teamA.playerVariables[4] })
+        foreach (PlayerVariables onGround in new[] { game.teamA.playerVariables[1], game.teamA.playerVariables[4] })
         {
             onGround.ragdollController.enableRagdoll = true;
             onGround.ragdollController.timeOnGround = 30;
+            for (int i = 0; i < 300 && (stomper.GetComponent<PlayerVariables>().playerIsPaused || feet.GetCurrentAnimatorStateInfo(0).IsName("GroundAttack")); i++) Scenes.Frame();
             for (int i = 0; i < 300 && !feet.GetCurrentAnimatorStateInfo(0).IsName("GroundAttack"); i++)
             {
-                stomper.transform.position = onGround.transform.position + new Vector3(0, i % 2 * 5, 0);
+                stomper.transform.position = onGround.transform.position + new Vector3(0, (i + 1) % 2 * 5, 0);
                 Scenes.Frame();
             }
             int health = onGround.playerHealth;
-            Scenes.Play(5.5f);
+            Scenes.Play(4.5f);
             Assert.InRange(onGround.playerHealth, health - 12, health - 8);
         }
     }
