@@ -264,10 +264,11 @@ public class PlayTests : GameTest
         Scenes.Play(5);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Weapon").Length);
 
-        // a bat lying on the pitch is picked up by the player who runs onto it, and the button swings it
+        // a bat lying on the pitch is picked up by the player who runs onto it, the others standing still, and the button swings it
         KickOff(game);
         StandStill(game.teamB);
         PlayerVariables player = TakeControl(game.teamA, 2);
+        StandStill(game.teamA);
         Transform bat = null;
         for (int i = 0; i < 30 * 12 && bat == null; i++)
         {
