@@ -121,8 +121,9 @@ public class PlayTests : GameTest
         // a carrier does not stomp
         PCThirdPersonController stomper = cpu.playerPCThirdPersonController.First(ai => ai.targetPoint == Bone(downed, "Neck/Head"));
         Animator feet = stomper.GetComponent<Animator>();
-        cpu.StopAllCoroutines();
-        foreach (PCThirdPersonController ai in cpu.playerPCThirdPersonController.Concat(game.teamA.playerPCThirdPersonController)) ai.enabled = ai == stomper;
+        StandStill(cpu);
+        StandStill(game.teamA);
+        stomper.enabled = true;
         LooseBall();
         Ball.thisRigidbody.isKinematic = true;
         Ball.transform.position = new Vector3(12, 30, 35);
