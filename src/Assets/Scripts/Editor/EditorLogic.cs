@@ -1,7 +1,6 @@
 using UnityEngine;
 
-public class EditorLogic :
-	MonoBehaviour
+public class EditorLogic : MonoBehaviour
 {
 	public UILabel teamLabel;
 
@@ -20,93 +19,89 @@ public class EditorLogic :
 
 	private void OnEnable()
 	{
-		this.gameControl = GameObject.FindGameObjectWithTag("GameControl").GetComponent<GameControl>();
-		this.gameControl.editorLogic = this;
-		this.gameControl.Load();
-		this.teamEditing = 0;
-		this.teamLabel.text = this.gameControl.teamNames[0];
-		int num = 0;
-		UILabel[] array = this.playerLabels;
-		for (int i = 0; i < array.Length; i++)
+		gameControl = GameObject.FindGameObjectWithTag("GameControl").GetComponent<GameControl>();
+		gameControl.editorLogic = this;
+		gameControl.Load();
+		teamEditing = 0;
+		teamLabel.text = gameControl.teamNames[0];
+		int playerIndex = 0;
+		foreach (UILabel playerLabel in playerLabels)
 		{
-			UILabel uILabel = array[i];
-			uILabel.text = this.gameControl.playerNames[num];
-			num++;
+			playerLabel.text = gameControl.playerNames[playerIndex];
+			playerIndex++;
 		}
-		this.audioSource.Play();
+		audioSource.Play();
 	}
 
 	private void UpdateTeamShown()
 	{
-		this.teamLabel.text = this.gameControl.teamNames[this.teamEditing];
-		int num = 0;
-		int num2 = this.teamEditing * 5;
-		Debug.Log (num + num2);
-		UILabel[] array = this.playerLabels;
-		for (int i = 0; i < array.Length; i++)
+		teamLabel.text = gameControl.teamNames[teamEditing];
+		int playerIndex = 0;
+		int firstPlayerOfTeam = teamEditing * 5;
+		Debug.Log (playerIndex + firstPlayerOfTeam);
+		foreach (UILabel playerLabel in playerLabels)
 		{
-			UILabel uILabel = array[i];
-			uILabel.text = this.gameControl.playerNames[num + num2];
-			num++;
+			playerLabel.text = gameControl.playerNames[playerIndex + firstPlayerOfTeam];
+			playerIndex++;
 		}
 	}
 
 	public void NextTeam()
 	{
-		if (this.teamEditing < 9)
+		if (teamEditing < 9)
 		{
-			this.teamEditing++;
+			teamEditing++;
 		} else
 		{
-			this.teamEditing = 0;
+			teamEditing = 0;
 		}
-		this.UpdateTeamShown();
+		UpdateTeamShown();
 	}
 
 	public void PrevTeam()
 	{
-		if (this.teamEditing > 0)
+		if (teamEditing > 0)
 		{
-			this.teamEditing--;
+			teamEditing--;
 		} else
 		{
-			this.teamEditing = 9;
+			teamEditing = 9;
 		}
-		this.UpdateTeamShown();
+		UpdateTeamShown();
 	}
 
 	public void MySubmit()
 	{
-		this.gameControl.Save();
+		gameControl.Save();
 	}
 
 	public void ClearTextTeamName()
 	{
-		this.teamLabel.transform.gameObject.GetComponent<UIInput>().value = this.gameControl.teamNames[this.teamEditing];
+		teamLabel.transform.gameObject.GetComponent<UIInput>().value = gameControl.teamNames[teamEditing];
 	}
 
 	public void ClearTextPlayer1()
 	{
-		this.playerLabels[0].transform.gameObject.GetComponent<UIInput>().value = this.gameControl.playerNames[this.teamEditing * 5];
+		playerLabels[0].transform.gameObject.GetComponent<UIInput>().value = gameControl.playerNames[teamEditing * 5];
 	}
 
 	public void ClearTextPlayer2()
 	{
-		this.playerLabels[1].transform.gameObject.GetComponent<UIInput>().value = this.gameControl.playerNames[this.teamEditing * 5 + 1];
+		playerLabels[1].transform.gameObject.GetComponent<UIInput>().value = gameControl.playerNames[teamEditing * 5 + 1];
 	}
 
 	public void ClearTextPlayer3()
 	{
-		this.playerLabels[2].transform.gameObject.GetComponent<UIInput>().value = this.gameControl.playerNames[this.teamEditing * 5 + 2];
+		playerLabels[2].transform.gameObject.GetComponent<UIInput>().value = gameControl.playerNames[teamEditing * 5 + 2];
 	}
 
 	public void ClearTextPlayer4()
 	{
-		this.playerLabels[3].transform.gameObject.GetComponent<UIInput>().value = this.gameControl.playerNames[this.teamEditing * 5 + 3];
+		playerLabels[3].transform.gameObject.GetComponent<UIInput>().value = gameControl.playerNames[teamEditing * 5 + 3];
 	}
 
 	public void ClearTextPlayer5()
 	{
-		this.playerLabels[4].transform.gameObject.GetComponent<UIInput>().value = this.gameControl.playerNames[this.teamEditing * 5 + 4];
+		playerLabels[4].transform.gameObject.GetComponent<UIInput>().value = gameControl.playerNames[teamEditing * 5 + 4];
 	}
 }
