@@ -31,7 +31,7 @@ public class TouchControl : MonoBehaviour
 	{
 		foreach (Touch touch in Input.touches)
 		{
-			if ((double)touch.position.y > this.switchPlayerTouchArea)
+			if (touch.position.y > this.switchPlayerTouchArea)
 			{
 				this.inputPos = Camera.main.ScreenPointToRay(touch.position);
 				if (touch.phase == TouchPhase.Began && Physics.SphereCast(this.inputPos, 1.85F, out this.inputRayCastHit, this.maxPickingDistance, this.myLayerMask))

@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 
-public class CatchBallCollision :
-	MonoBehaviour
+public class CatchBallCollision : MonoBehaviour
 {
 	private Transform ball;
 
@@ -24,7 +23,7 @@ public class CatchBallCollision :
 		
 		this.ball = GameObject.FindGameObjectWithTag ("SoccerBall").transform;
 		this.ballBehavior = GameObject.FindGameObjectWithTag ("SoccerBall").transform.GetComponent<BallBehavior>();
-		this.collisions = base.transform.parent.GetComponent<Collisions>();
+		this.collisions = transform.parent.GetComponent<Collisions>();
 
 		this.animator = rootGameObject.GetComponent<Animator>();
 

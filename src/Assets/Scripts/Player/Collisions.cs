@@ -46,14 +46,14 @@ public class Collisions : MonoBehaviour
 	private void Awake()
 	{
 		if (this.gameObject.activeSelf) {
-			this.animator = base.GetComponent<Animator> ();
-			this.rightHandBone = base.gameObject.transform.Find ("MaleArm/COG/Back/Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right");
-			this.leftHandBone = base.gameObject.transform.Find ("MaleArm/COG/Back/Shoulder_Left/Upperarm_Left/Forearm_Left/Hand_Left");
+			this.animator = GetComponent<Animator> ();
+			this.rightHandBone = gameObject.transform.Find ("MaleArm/COG/Back/Shoulder_Right/Upperarm_Right/Forearm_Right/Hand_Right");
+			this.leftHandBone = gameObject.transform.Find ("MaleArm/COG/Back/Shoulder_Left/Upperarm_Left/Forearm_Left/Hand_Left");
 
 			if (rightHandBone == null)
 			{
-				this.rightHandBone = base.gameObject.transform.Find ("MaleArm/COG/Back/Shoulder.Right/Upperarm.Right/Forearm.Right/Hand.Right");
-				this.leftHandBone = base.gameObject.transform.Find ("MaleArm/COG/Back/Shoulder.Left/Upperarm.Left/Forearm.Left/Hand.Left");
+				this.rightHandBone = gameObject.transform.Find ("MaleArm/COG/Back/Shoulder.Right/Upperarm.Right/Forearm.Right/Hand.Right");
+				this.leftHandBone = gameObject.transform.Find ("MaleArm/COG/Back/Shoulder.Left/Upperarm.Left/Forearm.Left/Hand.Left");
 			}
 			this.ball = GameObject.FindGameObjectWithTag("SoccerBall").transform;
 			this.ballBehaviour = GameObject.FindGameObjectWithTag("SoccerBall").transform.GetComponent<BallBehavior>();
@@ -92,9 +92,9 @@ public class Collisions : MonoBehaviour
 				this.steppingOnHead = true;
 
 				if (this.pCThirdPersonController.enabled) {
-					int num = UnityEngine.Random.Range (0, 15);
+					int attackRandom = UnityEngine.Random.Range (0, 15);
 
-					if (num <= (7) && playerSteppingOnPlayerVars.soccerTeam == opponentTeam && playerSteppingOnRagdollController.playerOpenToGroundAttack && !pCThirdPersonController.playerHasTheBall ()) {
+					if (attackRandom <= 7 && playerSteppingOnPlayerVars.soccerTeam == opponentTeam && playerSteppingOnRagdollController.playerOpenToGroundAttack && !pCThirdPersonController.playerHasTheBall ()) {
 						this.pCThirdPersonController.AttackPlayerOnGround (this.playerVariables.hasWeapon , this.playerSteppingOnPlayerVars);
 					}
 				} else {
@@ -125,7 +125,7 @@ public class Collisions : MonoBehaviour
 			if (this.playerVariables.playerIsLive) {
 				this.objectCollidedWith = other.transform;
 
-				if (other.gameObject.tag == "SoccerBall" && other.transform.parent == null && objectHeld == null && ballBehaviour.myOwner == null && base.transform.GetComponent<Rigidbody>()) {
+				if (other.gameObject.tag == "SoccerBall" && other.transform.parent == null && objectHeld == null && ballBehaviour.myOwner == null && transform.GetComponent<Rigidbody>()) {
 
 					if (playerVariables.playerPausedInPlace) {
 						playerVariables.StopPauseInPlace ();
@@ -136,7 +136,7 @@ public class Collisions : MonoBehaviour
 					this.animator.SetTrigger ("PickUpM");
 					this.playerVariables.PauseInPlace (0.6f , true);
 
-					ballBehaviour.myOwner = base.transform;
+					ballBehaviour.myOwner = transform;
 
 					myTeam.hasTheBall = true;
 					opponentTeam.hasTheBall = false;
@@ -185,7 +185,7 @@ public class Collisions : MonoBehaviour
 	}
 
 	public void PickUpBall() {
-		if (this.playerVariables.playerIsLive && base.transform.GetComponent<Rigidbody>() && this.enabled) {
+		if (this.playerVariables.playerIsLive && transform.GetComponent<Rigidbody>() && this.enabled) {
 			if (playerVariables.playerPausedInPlace) {
 				playerVariables.StopPauseInPlace ();
 			}

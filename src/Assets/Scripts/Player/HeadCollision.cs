@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 
-public class HeadCollision :
-	MonoBehaviour
+public class HeadCollision : MonoBehaviour
 {
 	private Animator animator;
 
@@ -135,8 +134,7 @@ public class HeadCollision :
 						}
 						if (UnityEngine.Random.Range(0, 10) > 7)
 						{
-							Transform bloodDecal = this.bloodDecalTransform ;
-							Transform bloodPos = Instantiate(bloodDecal, new Vector3(this.rootGameObject.position.x, 0.1235926F, this.rootGameObject.position.z), Quaternion.identity) as Transform;
+							Transform bloodPos = Instantiate(this.bloodDecalTransform, new Vector3(this.rootGameObject.position.x, 0.1235926F, this.rootGameObject.position.z), Quaternion.identity) as Transform;
 							bloodPos.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(1, 360), 0);
 							bloodPos.parent = this.decalHolder;
 						}
@@ -189,8 +187,7 @@ public class HeadCollision :
 						{
 							this.blood.Play();
 						}
-						Transform bloodDecal = this.bloodDecalTransform;
-						Transform bloodPos = Instantiate(bloodDecal, new Vector3(this.rootGameObject.position.x, 0.1235926F, this.rootGameObject.position.z), Quaternion.identity) as Transform;
+						Transform bloodPos = Instantiate(this.bloodDecalTransform, new Vector3(this.rootGameObject.position.x, 0.1235926F, this.rootGameObject.position.z), Quaternion.identity) as Transform;
 						bloodPos.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(1, 360), 0);
 						bloodPos.parent = this.decalHolder;
 						if (this.playerVars)
