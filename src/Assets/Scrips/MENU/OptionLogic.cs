@@ -26,7 +26,7 @@ public class OptionLogic : MonoBehaviour {
 		//loads in saved game settings for updated labels
 		gameControl.Load();
 		if(labelGameLength) {
-			ChangeCameraPosition();
+			ChangeShadow();
 			ChangeGameLength();
 			ChangeRecording();
 		}
@@ -48,7 +48,7 @@ public class OptionLogic : MonoBehaviour {
 		} else {
 			optShadow = 0;
 		}
-		ChangeCameraPosition();
+		ChangeShadow();
 	}
 	
 	public void IncrementOptionGameLength()
@@ -73,7 +73,7 @@ public class OptionLogic : MonoBehaviour {
 	}
 	
 	//Switch statement given an integer, and finds a specified string to assign to the label to change its displayed text
-	public void ChangeCameraPosition()
+	public void ChangeShadow()
 	{
 		switch (optShadow)
 		{
