@@ -58,7 +58,7 @@ public class LeagueLogic : MonoBehaviour {
 		playerTeamSelected = 99;
 		leagueRound = 0;
 		
-		for (int X = 0; X < 10; X++) {
+		for (int X = 0; X < numTeams; X++) {
 			//Starting at latter columns
 			for (int Y = 1; Y < 6; Y++) {
 				leagueTable[X, Y] = 0;
@@ -175,7 +175,7 @@ public class LeagueLogic : MonoBehaviour {
 	
 	private void InitialSetup() {
 		//init arrays
-		leagueTable = new int[10,6];
+		leagueTable = new int[numTeams,6];
 		leagueOrder = new int [] {0,1,2,3,4,5,6,7,8,9};
 		latestResults = new string[5];
 			
@@ -184,20 +184,20 @@ public class LeagueLogic : MonoBehaviour {
 		
 								
 		//init latest results table
-		latestResultsTeamLabels = new UILabel[10];
-		for (int i = 0; i < 10; i++) 
+		latestResultsTeamLabels = new UILabel[numTeams];
+		for (int i = 0; i < numTeams; i++) 
 		{
 			latestResultsTeamLabels[i] = GameObject.Find ("Team" + (i+1)).GetComponent<UILabel>();
 		}
 			
 		//init league table
-		teamNameLabels = new UILabel[10];
-		teamPlayedLabels = new UILabel[10];
-		teamWonLabels = new UILabel[10];
-		teamDrawLabels = new UILabel[10];
-		teamLostLabels = new UILabel[10];
-		teamPointsLabels = new UILabel[10];
-		for (int i = 0; i < 10; i++) 
+		teamNameLabels = new UILabel[numTeams];
+		teamPlayedLabels = new UILabel[numTeams];
+		teamWonLabels = new UILabel[numTeams];
+		teamDrawLabels = new UILabel[numTeams];
+		teamLostLabels = new UILabel[numTeams];
+		teamPointsLabels = new UILabel[numTeams];
+		for (int i = 0; i < numTeams; i++) 
 		{
 			teamNameLabels[i] = GameObject.Find ("TeamName" + (i+1)).GetComponent<UILabel>();
 			teamPlayedLabels[i] = GameObject.Find ("PlayedTeam" + (i+1)).GetComponent<UILabel>();
@@ -247,7 +247,7 @@ public class LeagueLogic : MonoBehaviour {
 		leagueTable[8,0] = 8;
 		leagueTable[9,0] = 9;
 			
-		for(int i = 0; i < 10; i++) {
+		for(int i = 0; i < numTeams; i++) {
 			leagueTable[i,1] = leagueRound;
 		}
 		
